@@ -1,0 +1,54 @@
+public class G_ChestVo {
+    public ChestVo chestVo;
+    public int state;//0.上锁 1.正在解锁 2.未锁定
+    public int waitState;// 0没有免费解锁. 1.正在免费倒计时   2.免费时间到
+    public int time;//剩余时间
+
+    public SaveChestVo getChestVo()
+    {
+        return new SaveChestVo() {id = chestVo.ID, time = time, state = state };
+    }
+
+    public static G_ChestVo parse(SaveChestVo vo)
+    {
+        ConfigManager config = GameManager.Instance().configManager;
+        G_ChestVo chestVo = new G_ChestVo();
+        chestVo.chestVo = config.getChestVoById(vo.id);
+        chestVo.state = vo.state;
+        if (vo.state == 1)
+        {
+            chestVo.time = chestVo.chestVo.unlock_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
+            if (chestVo.time <= 0)
+            {
+                vo.state = 2;
+                vo.time = 0;
+            }
+            else
+            {
+                chestVo.time = vo.time;
+            }
+        }
+
+        if (vo.waitState == 1)
+        {
+            chestVo.waitState = chestVo.chestVo.free_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
+            if (chestVo.time <= 0)
+            {
+                vo.waitState = 2;
+                vo.time = 0;
+            }
+            else
+            {
+                chestVo.time = vo.time;
+            }
+        }
+
+        return chestVo;
+    }
+
+    public void unlock()
+    {
+        state = 2;
+        time = 0;
+    }
+}
