@@ -1,10 +1,8 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using Deploy;
 using TapTap.Bootstrap;
 using TapTap.Common;
-using UnityEngine.Networking;
 using TapTap.AntiAddiction;
 
 public class MenuView : BaseScene

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Deploy;
 using UnityEngine.UI;
 using DG.Tweening;
 

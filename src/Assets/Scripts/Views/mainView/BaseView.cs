@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Runtime.InteropServices;
-using UnityEngine.SceneManagement;
 
 public class GameView : BaseScene
 {

@@ -1,0 +1,171 @@
+// Stands in for the ByteDance.Union (GroMore) reward video ad SDK: an ad loads at once and, when shown, plays through on the next frame.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ByteDance.Union
+{
+    public interface ABURewardVideoAdCallback
+    {
+        void OnError(int code, string message);
+        void OnRewardVideoAdLoad(object ad);
+        void OnRewardVideoAdCached();
+    }
+
+    public interface ABURewardAdInteractionCallback
+    {
+        void OnAdShow();
+        void OnViewRenderFail(int code, string message);
+        void OnRewardVerifyFail();
+        void OnAdVideoBarClick();
+        void OnAdClose();
+        void OnVideoComplete();
+        void OnVideoError(int errCode, string errMsg);
+        void OnRewardVerify(bool rewardVerify);
+        void OnSkippedVideo();
+        void OnWaterfallRitFillFail(string fillFailMessageInfo);
+        void OnAdShowFailed(int errcode, string errorMsg);
+    }
+
+    public enum ABURitSceneType
+    {
+        ABURitSceneType_game_finish_rewards,
+        BURitSceneType_custom
+    }
+
+    public static class ABUConstantHelper
+    {
+        public const string ABUShowExtroInfoKeySceneType = "ritSceneType";
+        public const string ABUShowExtroInfoKeySceneDescription = "ritSceneDescribe";
+    }
+
+    public class ABUAdUnit
+    {
+        public string codeId;
+        public int width;
+        public int height;
+        public string rewardName;
+        public int rewardAmount;
+        public string userId;
+        public string mediaExtra;
+        public bool expressIfCan;
+
+        public class Builder
+        {
+            private ABUAdUnit adUnit = new ABUAdUnit();
+
+            public Builder SetCodeId(string codeId)
+            {
+                adUnit.codeId = codeId;
+                return this;
+            }
+
+            public Builder SetImageAcceptedSize(int width, int height)
+            {
+                adUnit.width = width;
+                adUnit.height = height;
+                return this;
+            }
+
+            public Builder SetRewardName(string rewardName)
+            {
+                adUnit.rewardName = rewardName;
+                return this;
+            }
+
+            public Builder SetRewardAmount(int rewardAmount)
+            {
+                adUnit.rewardAmount = rewardAmount;
+                return this;
+            }
+
+            public Builder SetUserID(string userId)
+            {
+                adUnit.userId = userId;
+                return this;
+            }
+
+            public Builder SetMediaExtra(string mediaExtra)
+            {
+                adUnit.mediaExtra = mediaExtra;
+                return this;
+            }
+
+            public Builder SetExpressIfCan(bool value)
+            {
+                adUnit.expressIfCan = value;
+                return this;
+            }
+
+            public ABUAdUnit Build()
+            {
+                return adUnit;
+            }
+        }
+    }
+
+    // 一条广告是一个物体：加载后隐藏，展示时显示，下一帧播完后再隐藏
+    public class ABURewardVideoAd : MonoBehaviour
+    {
+        const string adnName = "local";
+        static ABURewardVideoAd loadedAd;
+        static ABURewardVideoAd shownAd;
+        ABUAdUnit adUnit;
+        ABURewardAdInteractionCallback interactionCallback;
+
+        public static void LoadRewardVideoAd(ABUAdUnit adUnit, ABURewardVideoAdCallback callback)
+        {
+            GameObject adObj = new GameObject("ABURewardVideoAd");
+            adObj.SetActive(false);
+            loadedAd = adObj.AddComponent<ABURewardVideoAd>();
+            loadedAd.adUnit = adUnit;
+            callback.OnRewardVideoAdLoad(loadedAd);
+            callback.OnRewardVideoAdCached();
+        }
+
+        public static bool isReady()
+        {
+            return loadedAd != null;
+        }
+
+        public static void ShowRewardVideoAd(ABURewardAdInteractionCallback callback)
+        {
+            if (loadedAd == null)
+            {
+                callback.OnAdShowFailed(40001, "广告未加载");
+                return;
+            }
+            shownAd = loadedAd;
+            loadedAd = null;
+            shownAd.interactionCallback = callback;
+            shownAd.gameObject.SetActive(true);
+        }
+
+        public static double GetPreEcpm()
+        {
+            // 本地广告源不出价，没有收益
+            return 0;
+        }
+
+        public static string GetAdNetworkRitId()
+        {
+            return shownAd.adUnit.codeId;
+        }
+
+        public static IDictionary<string, object> GetAdRitInfoAdnName()
+        {
+            Dictionary<string, object> info = new Dictionary<string, object>();
+            info.Add("adnName", adnName);
+            info.Add("ritId", shownAd.adUnit.codeId);
+            return info;
+        }
+
+        void Update()
+        {
+            gameObject.SetActive(false);
+            interactionCallback.OnAdShow();
+            interactionCallback.OnRewardVerify(true);
+            interactionCallback.OnVideoComplete();
+            interactionCallback.OnAdClose();
+        }
+    }
+}
