@@ -29,7 +29,7 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
 
-        public static string persistentDataPath { get { return Engine.dataPath; } }
+        public static string persistentDataPath { get { return System.IO.Directory.CreateDirectory(Engine.dataPath).FullName; } }
         public static RuntimePlatform platform { get { return Engine.platform; } }
 
         public static void Quit()

@@ -1,0 +1,6 @@
+public class ParamVo
+{
+    public string name;
+    public int paramInt;
+    public string paramStr;
+}

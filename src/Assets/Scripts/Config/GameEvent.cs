@@ -1,0 +1,55 @@
+/**事件id*/
+public class GameEvent
+{
+    public const string AD_jl = "AD_jl";
+    public const string AD_loading = "AD_loading";
+    public const string Atk = "Atk";
+    public const string Build_Draging = "Build_Draging";
+    public const string Build_endDrag = "Build_endDrag";
+    public const string Build_startDrag = "Build_startDrag";
+    public const string Build_up = "Build_up";
+    public const string BX_TSPZ = "BX_TSPZ";
+    public const string Change_wuqi = "Change_wuqi";
+    public const string Chest_update = "Chest_update";
+    public const string Close_View = "Close_View";
+    public const string Create_Item = "Create_Item";
+    public const string Create_Zhanlip = "Create_Zhanlip";
+    public const string Customseat_up = "Customseat_up";
+    public const string Dead = "Dead";
+    public const string DH_Change_YD = "DH_Change_YD";
+    public const string GK_Leave = "GK_Leave";
+    public const string Heroxz_complete = "Heroxz_complete";
+    public const string Hide_Build_YD = "Hide_Build_YD";
+    public const string Hide_tips = "Hide_tips";
+    public const string Hide_Top = "Hide_Top";
+    public const string Huojia_up = "Huojia_up";
+    public const string Level_upgrade = "Level_upgrade";
+    public const string LVDH_Complete = "LVDH_Complete";
+    public const string MONEY_NOT = "MONEY_NOT";
+    public const string MOUSE_DOWN = "MOUSE_DOWN";
+    public const string Next_XQ = "Next_XQ";
+    public const string Piao_zi = "Piao_zi";
+    public const string Ready_Sell = "Ready_Sell";
+    public const string Selyg = "Selyg";
+    public const string Show_Build_YD = "Show_Build_YD";
+    public const string SHOW_DEL = "SHOW_DEL";
+    public const string Show_info = "Show_info";
+    public const string Show_shopxq = "Show_shopxq";
+    public const string Show_shopxq2 = "Show_shopxq2";
+    public const string Show_tips = "Show_tips";
+    public const string Show_Top = "Show_Top";
+    public const string Show_YGInfo = "Show_YGInfo";
+    public const string Show_Zhanlip = "Show_Zhanlip";
+    public const string Start_Sell = "Start_Sell";
+    public const string SUO_CHANGE = "SUO_CHANGE";
+    public const string Task_update = "Task_update";
+    public const string Update_AllstaffView = "Update_AllstaffView";
+    public const string Update_base = "Update_base";
+    public const string Update_gkNum = "Update_gkNum";
+    public const string Update_item = "Update_item";
+    public const string Update_Second = "Update_Second";
+    public const string Update_shopexpbar = "Update_shopexpbar";
+    public const string Update_staffView = "Update_staffView";
+    public const string Update_YG = "Update_YG";
+    public const string YD_COMPLETE = "YD_COMPLETE";
+}

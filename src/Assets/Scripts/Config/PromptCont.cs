@@ -1,0 +1,10 @@
+/**提示文字*/
+public class PromptCont
+{
+    public const string gold_not = "金币不足";
+    public const string zuan_not = "钻石不足";
+    public const string skill_not = "技能点不足";
+    public const string gk_not = "顾客已满";
+    public const string diao_not = "掉落位置已满";
+    public const string task_fail = "任务超时，任务失败";
+}
