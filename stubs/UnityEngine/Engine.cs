@@ -119,7 +119,8 @@ namespace UnityEngine
             GameObject go = roots.Find(r => r.name == names[0]);
             for (int i = 1; i < names.Length && go != null; i++)
             {
-                Transform t = go.transform.child(names[i]);
+                // 同名的物体中先取激活的那个，如同玩家看到的
+                Transform t = go.transform.children.Find(c => c.name == names[i] && c.gameObject.activeSelf) ?? go.transform.child(names[i]);
                 go = t == null ? null : t.gameObject;
             }
             return go;

@@ -84,6 +84,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoi
     {
         isUnlock = true;
         img_suo.gameObject.SetActive(false);
+        txt_suo.gameObject.SetActive(false);
         img_kong.gameObject.SetActive(true);
     }
 
@@ -92,6 +93,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoi
     {
         isUnlock = true;
         img_suo.gameObject.SetActive(false);
+        txt_suo.gameObject.SetActive(false);
         img_kong.gameObject.SetActive(false);
         res.gameObject.SetActive(true);
         res.sprite = Resources.Load<Sprite>("img/main/build/" + GameManager.Instance().configManager.getBuildingVo(id).build_icon);

@@ -1,0 +1,187 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MainScreenTests
+{
+    static float offlineGoldPerPeriod()
+    {
+        float gold = 0;
+        foreach (G_BuildVo b in GameManager.Instance().buildAry)
+        {
+            gold += b.buildingVo.build_cost / 1000.0f * b.levelVo.build_level;
+        }
+        return gold;
+    }
+
+    [Fact]
+    public void newGameOpensAtLevelOneWithItsStaffSavedAndTheIntroLeadsToTheGuide()
+    {
+        string dir = Play.newDir();
+        Play.start(dir);
+        GameManager gm = GameManager.Instance();
+        Assert.Equal("1", Play.text("GameView/topCanvas/top/lvCtn/Image/txt_lv"));
+        Assert.Equal("0", Play.text("GameView/topCanvas/top/img_gold/Text"));
+        Assert.Equal(gm.configManager.getUseStaffAry(1).Count, gm.staffAry.Count);
+        Assert.True(gm.staffAry.Count > 0);
+        Assert.True(File.Exists(gm.GAMEJM_PATH));
+        Assert.True(gm.getBuildVo(9) != null);
+        Assert.Contains("img_suo", Engine.Show("GameView/mainCtn/buildCtn/Build3"));
+        Assert.Contains("img_kong", Engine.Show("GameView/mainCtn/buildCtn/Build1"));
+
+        for (int i = 0; i < 3; i++)
+        {
+            Play.click("GameView/btn_yd");
+            Engine.Tick(1);
+        }
+        Assert.False(Engine.Find("GameView/img_yd").activeSelf);
+        Assert.True(TaskTool.duihuaDialog.isShow);
+
+        Play.start(dir);
+        Assert.Equal(gm.configManager.getUseStaffAry(1).Count, GameManager.Instance().staffAry.Count);
+    }
+
+    [Fact]
+    public void savedGameIsReadBackAndTimeAwayPaysOfflineGold()
+    {
+        string dir = Play.newDir();
+        Play.start(dir);
+        GameManager gm = GameManager.Instance();
+        gm.parkVo.setGold(500);
+        gm.parkVo.zuan = 30;
+        gm.localManager.saveParkData(gm.parkVo);
+        File.WriteAllText(gm.GAMETIME_Path, (GameTool.GetTimeStamp() - 1000).ToString());
+
+        Play.start(dir);
+        gm = GameManager.Instance();
+        int paid = (int)(3 * offlineGoldPerPeriod());
+        Assert.True(paid > 0);
+        Assert.Equal(500 + paid, gm.parkVo.getGold());
+        Assert.Equal(30, gm.parkVo.zuan);
+        Assert.Equal("+" + paid, Play.text("GameView/lixianDialog/txt_gold"));
+
+        Play.start(dir);
+        Assert.False(Engine.Find("GameView/lixianDialog").activeSelf);
+        Assert.Equal(500 + paid, GameManager.Instance().parkVo.getGold());
+    }
+
+    [Fact]
+    public void offlinePeriodsAreCappedAt96()
+    {
+        string dir = Play.newDir();
+        Play.start(dir);
+        File.WriteAllText(GameManager.Instance().GAMETIME_Path, (GameTool.GetTimeStamp() - 1000000).ToString());
+        Play.start(dir);
+        Assert.Equal((int)(96 * offlineGoldPerPeriod()), GameManager.Instance().parkVo.getGold());
+    }
+
+    [Fact]
+    public void musicAndSoundTogglesAreSavedAndFollowed()
+    {
+        string dir = Play.newDir();
+        Play.start(dir);
+        Play.click("GameView/btn_set");
+        SetDialog set = Play.find("GameView/setDialog").GetComponent<SetDialog>();
+        set.onYinyueToggle();
+        set.onYinxiaoToggle();
+        Assert.False(AudioMgr.instance.isPlaySound);
+
+        Play.start(dir);
+        Assert.Equal(0, GameManager.Instance().parkVo.yinyue);
+        Assert.Equal(0, GameManager.Instance().parkVo.yinxiao);
+        Assert.False(AudioMgr.instance.isPlaySound);
+    }
+
+    [Fact]
+    public void escapeAsksBeforeQuitting()
+    {
+        Play.start(Play.newDir());
+        Engine.Key(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal("是否退出游戏", Play.text("GameView/tishiDialog/txt_desc"));
+        Assert.False(Engine.quitRequested);
+        Play.click("GameView/tishiDialog/btn_ok");
+        Assert.True(Engine.quitRequested);
+    }
+
+    [Fact]
+    public void toastShowsUnderTopCanvasThenGoesAway()
+    {
+        Play.start(Play.newDir());
+        SceneTool.prompt(PromptCont.gold_not);
+        Engine.Frame();
+        Assert.Contains(PromptCont.gold_not, Engine.Show("GameView/topCanvas"));
+        Engine.Tick(3);
+        Assert.DoesNotContain(PromptCont.gold_not, Engine.Show("GameView/topCanvas"));
+    }
+
+    [Fact]
+    public void draggingTheMapMovesItWithinItsBounds()
+    {
+        Play.start(Play.newDir());
+        for (int i = 0; i < 3; i++)
+        {
+            Play.click("GameView/btn_yd");
+        }
+        TaskTool.duihuaDialog.hide();
+        GameView view = Play.find("GameView").GetComponent<GameView>();
+        Transform map = Play.find("GameView/mainCtn").transform;
+        Vector3 before = map.position;
+        Engine.SetMouse(300, 500);
+        view.OnMouseDown();
+        Engine.SetMouse(700, 300);
+        view.OnMouseDrag();
+        view.OnMouseUp();
+        Assert.True(map.position.x > before.x);
+        Assert.True(map.position.y < before.y);
+        Assert.Equal(map.position.x.ToString(), GameManager.Instance().parkVo.moveScaleAry[1]);
+
+        Engine.SetMouse(0, 0);
+        view.OnMouseDown();
+        Engine.SetMouse(100000, 100000);
+        view.OnMouseDrag();
+        Assert.Equal(-Camera.main.orthographicSize * Screen.width / Screen.height, map.position.x, 3);
+        Assert.Equal(-Camera.main.orthographicSize, map.position.y, 3);
+    }
+
+    [Fact]
+    public void staminaIsRegainedWhileAwayUpToItsMaximum()
+    {
+        Play.reset(Play.newDir());
+        LocalManager lm = new LocalManager();
+        ParkVo park = new ParkVo();
+        park.tl_num = 1;
+        park.tl_time = GameTool.GetTimeStamp() - 2 * GameManager.tl_hfjg - 5;
+        lm.saveParkData(park);
+        ParkVo back = lm.getParkData();
+        Assert.Equal(3, back.tl_num);
+        Assert.Equal(park.tl_time + 2 * GameManager.tl_hfjg, back.tl_time);
+
+        park.tl_time = GameTool.GetTimeStamp() - 50 * GameManager.tl_hfjg;
+        lm.saveParkData(park);
+        back = lm.getParkData();
+        Assert.Equal(back.tl_max, back.tl_num);
+        Assert.Equal(0, back.tl_time);
+    }
+
+    [Fact]
+    public void freeChestsAndDiamondBuysResetOnANewDayOnly()
+    {
+        string dir = Play.newDir();
+        Play.start(dir);
+        GameManager gm = GameManager.Instance();
+        gm.parkVo.mfBxCount = 1;
+        gm.parkVo.buyZuanNum = 2;
+        gm.localManager.saveParkData(gm.parkVo);
+        Play.start(dir);
+        Assert.Equal(1, GameManager.Instance().parkVo.mfBxCount);
+        Assert.Equal(2, GameManager.Instance().parkVo.buyZuanNum);
+
+        gm = GameManager.Instance();
+        gm.parkVo.openTime3 = GameTool.GetTimeStamp() - 2 * 86400;
+        gm.localManager.saveParkData(gm.parkVo);
+        Play.start(dir);
+        Assert.Equal(3, GameManager.Instance().parkVo.mfBxCount);
+        Assert.Equal(5, GameManager.Instance().parkVo.buyZuanNum);
+    }
+}
