@@ -98,6 +98,7 @@ public class DelCtn : MonoBehaviour {
     public void setData(int[] ary,int maxLv,UnityAction<int>action)
     {
         this.maxLv = maxLv;
+        lvAry.Clear();
         this.action = action;
 
         if (maxLv == -1)
@@ -119,10 +120,7 @@ public class DelCtn : MonoBehaviour {
         }
         index = lvAry.Count - 1;
         btn_right.gameObject.SetActive(false);
-        if (lvAry.Count == 1)
-        {
-            btn_left.gameObject.SetActive(false);
-        }
+        btn_left.gameObject.SetActive(lvAry.Count > 1);
 
         txt_lv.text = "移除所有";
         txt_info.text = "移除所有的物品,但保留所有等待生产的物品";
