@@ -276,6 +276,7 @@ public class ShopView : BaseScene
     {
         AudioMgr.instance.playSound("audio/openclose/openclose");
         buildVo = gameManager.getBuildVo(vo.paramInt);
+        gameManager.teSkillHandle();//新建的建筑特技生效
         isBattle = buildVo.buildingVo.ID >= GameType.battle_scene;
         btn_diao.gameObject.SetActive(isBattle);
         staffAni.gameObject.SetActive(!isBattle);
@@ -428,7 +429,7 @@ public class ShopView : BaseScene
             int bj = selItemVo != null ? selItemVo.bj : selMonsterVo.bj;
             if (bj == 0 && hasBj != 1)
             {
-                SceneTool.prompt("没有可用的标记");
+                SceneTool.prompt(PromptCont.bj_not);
                 return;
             }
             if (selItemVo != null)
@@ -459,7 +460,7 @@ public class ShopView : BaseScene
         {
             if (selMonsterVo != null && !canDel(selMonsterVo))
             {
-                SceneTool.prompt("怪物正在战斗");
+                SceneTool.prompt(PromptCont.guai_battle);
                 return;
             }
             buildVo.itemAry.Remove(selItemVo);
@@ -505,7 +506,7 @@ public class ShopView : BaseScene
         int count = isBattle ? buildVo.monsterAry.Count : buildVo.itemAry.Count;
         if (count >= buildVo.huojiaVo.shelves_num)
         {
-            SceneTool.prompt(isBattle ? "怪物位置已满" : "货架已满");
+            SceneTool.prompt(isBattle ? PromptCont.guai_not : PromptCont.huojia_not);
             return;
         }
         if (gameManager.parkVo.getGold() < obj.gold)

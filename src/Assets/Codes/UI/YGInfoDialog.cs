@@ -76,6 +76,7 @@ public class YGInfoDialog : BaseDialog {
             if ((param as BaseEventVo).valstr== ADType.type_jn) {
                 gameManager.getStaffVo(staffId).reset();
                 localManager.saveStaffData(gameManager.staffAry);
+                gameManager.staffTeSkill();
                 showStaffInfo();
             }
         }));

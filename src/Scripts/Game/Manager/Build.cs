@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
     public int id;
-    public bool isUnlock;
+    public bool isUnlock;//已建造
     [SerializeField]
     private Transform img_suo;
     [SerializeField]
@@ -67,7 +67,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoi
     public void OnPointerClick(PointerEventData eventData)
     {
         //拖动地图不算点击
-        if (!isUnlock || clickFunc == null || Mathf.Abs(Input.mousePosition.x - downPos.x) + Mathf.Abs(Input.mousePosition.y - downPos.y) > 20f)
+        if (img_suo.gameObject.activeSelf || clickFunc == null || Mathf.Abs(Input.mousePosition.x - downPos.x) + Mathf.Abs(Input.mousePosition.y - downPos.y) > 20f)
         {
             return;
         }
@@ -82,7 +82,6 @@ public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoi
     //可建造
     public void unlock()
     {
-        isUnlock = true;
         img_suo.gameObject.SetActive(false);
         txt_suo.gameObject.SetActive(false);
         img_kong.gameObject.SetActive(true);
@@ -124,7 +123,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoi
         }
         if (itemVo == null)
         {
-            SceneTool.prompt("货架上没有商品");
+            SceneTool.prompt(PromptCont.item_not);
             return;
         }
         int num = int.Parse(skillVo.type_para[0]);

@@ -125,6 +125,7 @@ public class SkillUpItem : MonoBehaviour
                 }
                 gameManager.parkVo.reduceGold(need);
                 gameManager.localManager.saveStaffAndParkData(gameManager.parkVo, gameManager.staffAry);
+                gameManager.staffTeSkill();
 
                 EventBus.Instance().post(new BaseEvent(GameEvent.Update_base));
 
