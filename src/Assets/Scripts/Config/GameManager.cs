@@ -35,7 +35,7 @@ public class GameManager
     public static Dictionary<int, int> extraShengchan = new Dictionary<int, int>();//物品ID:额外生产数量
     public static Dictionary<int, int> monsterAddAtk = new Dictionary<int, int>();//建筑ID:怪物攻击加成
     public static Dictionary<int, string> deBuffMap = new Dictionary<int, string>();//建筑ID:"几率_需求类型"
-    public static Dictionary<int, int> typeToIcon = new Dictionary<int, int>()
+    public static readonly Dictionary<int, int> typeToIcon = new Dictionary<int, int>()
     {
         { 1, 1 }, { 2, 2 }, { 3, 3 }, { 4, 4 }, { 5, 5 }, { 6, 6 }, { 7, 7 }, { 8, 8 }, { 9, 9 }
     };//需求类型:图标
