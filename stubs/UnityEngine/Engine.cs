@@ -152,7 +152,7 @@ namespace UnityEngine
         private static void send<T>(GameObject go, Action<T> call) where T : class
         {
             EventSystem.current.pointerOver = go;
-            for (Transform t = go.transform; t != null; t = t.parent)
+            for (Transform t = go.transform; t != null; t = t.parentTr)
             {
                 List<T> handlers = new List<T>();
                 foreach (Component c in t.gameObject.comps)

@@ -50,13 +50,14 @@ public class G_TaskVo {
         return taskVo;
     }
 
-    //随机任务：从done_con中抽一个条件，按描述中的占位符抽取目标；一半是限时任务
+    //随机任务：从done_con中抽一个条件，按描述中的占位符抽取目标；一半是限时任务；奖励按概率抽一个宝箱
     public void createTask(int hard)
     {
         this.hard = hard;
         isTimeTask = Random.Range(0, 2);
         accept = 0;
         time = 0;
+        chestId = GameManager.Instance().configManager.getChestID();
         TaskCondVo condVo = GameManager.Instance().configManager.getTaskCondVo(int.Parse(taskVo.done_con[Random.Range(0, taskVo.done_con.Length)]));
         G_TaskCondVo g_TaskCondVo = new G_TaskCondVo();
         g_TaskCondVo.taskCondVo = condVo;
