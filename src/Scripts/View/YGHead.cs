@@ -44,6 +44,7 @@ public class YGHead : MonoBehaviour
     public void setData(G_StaffVo vo, int num)
     {
         setData(vo);
+        GetComponent<Button>().enabled = false;//宝箱里的格子不接点击，交给面板
         txt_num.gameObject.SetActive(true);
         txt_num.text = "技能点+" + num;
     }
@@ -60,6 +61,7 @@ public class YGHead : MonoBehaviour
     public void setGold(int gold)
     {
         staffId = 0;
+        GetComponent<Button>().enabled = false;
         res.sprite = Resources.Load<Sprite>("img/shop/gold");
         img_q.gameObject.SetActive(false);
         img_lv.gameObject.SetActive(false);

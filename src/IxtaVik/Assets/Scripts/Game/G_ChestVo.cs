@@ -20,8 +20,8 @@ public class G_ChestVo {
             chestVo.time = chestVo.chestVo.unlock_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
             if (chestVo.time <= 0)
             {
-                vo.state = 2;
-                vo.time = 0;
+                chestVo.state = 2;
+                chestVo.time = 0;
             }
             else
             {
