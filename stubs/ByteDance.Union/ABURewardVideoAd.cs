@@ -1,4 +1,4 @@
-// Stands in for the ByteDance.Union (GroMore) reward video ad SDK: an ad loads at once and, when shown, plays through on the next frame.
+// Stands in for the ByteDance.Union (GroMore) reward video ad SDK: an ad loads at once and, when shown, plays 15 s of frames, then rewards and closes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,14 +41,8 @@ namespace ByteDance.Union
     public class ABUAdUnit
     {
         public string codeId;
-        public int width;
-        public int height;
-        public string rewardName;
-        public int rewardAmount;
-        public string userId;
-        public string mediaExtra;
-        public bool expressIfCan;
 
+        // 只有广告位id用得到，其余设置本地广告源不读
         public class Builder
         {
             private ABUAdUnit adUnit = new ABUAdUnit();
@@ -61,38 +55,31 @@ namespace ByteDance.Union
 
             public Builder SetImageAcceptedSize(int width, int height)
             {
-                adUnit.width = width;
-                adUnit.height = height;
                 return this;
             }
 
             public Builder SetRewardName(string rewardName)
             {
-                adUnit.rewardName = rewardName;
                 return this;
             }
 
             public Builder SetRewardAmount(int rewardAmount)
             {
-                adUnit.rewardAmount = rewardAmount;
                 return this;
             }
 
             public Builder SetUserID(string userId)
             {
-                adUnit.userId = userId;
                 return this;
             }
 
             public Builder SetMediaExtra(string mediaExtra)
             {
-                adUnit.mediaExtra = mediaExtra;
                 return this;
             }
 
             public Builder SetExpressIfCan(bool value)
             {
-                adUnit.expressIfCan = value;
                 return this;
             }
 
@@ -103,14 +90,16 @@ namespace ByteDance.Union
         }
     }
 
-    // 一条广告是一个物体：加载后隐藏，展示时显示，下一帧播完后再隐藏
+    // 一条广告是一个物体：加载后隐藏，展示时显示，播放 playTime 秒后发奖励并关闭
     public class ABURewardVideoAd : MonoBehaviour
     {
         const string adnName = "local";
+        const float playTime = 15f;
         static ABURewardVideoAd loadedAd;
         static ABURewardVideoAd shownAd;
         ABUAdUnit adUnit;
         ABURewardAdInteractionCallback interactionCallback;
+        float playedTime;
 
         public static void LoadRewardVideoAd(ABUAdUnit adUnit, ABURewardVideoAdCallback callback)
         {
@@ -138,6 +127,7 @@ namespace ByteDance.Union
             loadedAd = null;
             shownAd.interactionCallback = callback;
             shownAd.gameObject.SetActive(true);
+            callback.OnAdShow();
         }
 
         public static double GetPreEcpm()
@@ -161,11 +151,14 @@ namespace ByteDance.Union
 
         void Update()
         {
-            gameObject.SetActive(false);
-            interactionCallback.OnAdShow();
-            interactionCallback.OnRewardVerify(true);
-            interactionCallback.OnVideoComplete();
-            interactionCallback.OnAdClose();
+            playedTime += Time.deltaTime;
+            if (playedTime >= playTime)
+            {
+                gameObject.SetActive(false);
+                interactionCallback.OnVideoComplete();
+                interactionCallback.OnRewardVerify(true);
+                interactionCallback.OnAdClose();
+            }
         }
     }
 }

@@ -8,8 +8,6 @@ namespace TapTap.Common
     public class TapConfig
     {
         public string clientId;
-        public string clientToken;
-        public string serverUrl;
     }
 }
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Android;
 using UnityEngine.EventSystems;
 
 public class GameTool
@@ -98,7 +99,10 @@ public class GameTool
         {
             for (int i = 0; i < permissions.Length; i++)
             {
-                Debug.Log("申请权限：" + permissions[i]);
+                if (!Permission.HasUserAuthorizedPermission(permissions[i]))
+                {
+                    Permission.RequestUserPermission(permissions[i]);
+                }
             }
         }
     }

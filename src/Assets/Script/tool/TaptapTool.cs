@@ -8,7 +8,7 @@ public class TaptapTool
 {
     public static void init(string clientId, string clientToken, string serverUrl)
     {
-        TapBootstrap.Init(new TapConfig() { clientId = clientId, clientToken = clientToken, serverUrl = serverUrl });
+        TapBootstrap.Init(new TapConfig() { clientId = clientId });
     }
 
     /**防沉迷认证回调，认证通过时执行onSuccess*/

@@ -332,6 +332,7 @@ public class GameView : BaseScene
             if (eventVo.valstr == ADType.type_enter1)
             {
                 parkVo.zuobiNum++;
+                parkVo.openTime3 = GameTool.GetTimeStamp();
                 localManager.saveParkData(parkVo);
                 initData();
             }
