@@ -87,7 +87,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         private double playStart = -1;
 
         public bool isPlaying
