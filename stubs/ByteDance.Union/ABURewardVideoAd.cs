@@ -6,7 +6,6 @@ namespace ByteDance.Union
 {
     public interface ABURewardVideoAdCallback
     {
-        void OnError(int code, string message);
         void OnRewardVideoAdLoad(object ad);
         void OnRewardVideoAdCached();
     }
@@ -14,15 +13,9 @@ namespace ByteDance.Union
     public interface ABURewardAdInteractionCallback
     {
         void OnAdShow();
-        void OnViewRenderFail(int code, string message);
-        void OnRewardVerifyFail();
-        void OnAdVideoBarClick();
         void OnAdClose();
         void OnVideoComplete();
-        void OnVideoError(int errCode, string errMsg);
         void OnRewardVerify(bool rewardVerify);
-        void OnSkippedVideo();
-        void OnWaterfallRitFillFail(string fillFailMessageInfo);
         void OnAdShowFailed(int errcode, string errorMsg);
     }
 

@@ -15,12 +15,7 @@ namespace DG.Tweening
         Yoyo
     }
 
-    public enum RotateMode
-    {
-        Fast
-    }
-
-    public abstract class Tween
+    public sealed class Tweener
     {
         internal Component target;
         internal float duration;
@@ -34,25 +29,15 @@ namespace DG.Tweening
         internal readonly int bornFrame = Engine.frameCount;
     }
 
-    public sealed class Tweener : Tween
-    {
-    }
-
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnComplete(this Tweener t, TweenCallback action)
         {
             t.onComplete = action;
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops) where T : Tween
-        {
-            t.loops = loops;
-            return t;
-        }
-
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        public static Tweener SetLoops(this Tweener t, int loops, LoopType loopType = LoopType.Restart)
         {
             t.loops = loops;
             t.loopType = loopType;
@@ -67,7 +52,7 @@ namespace DG.Tweening
             return TweenManager.kill(target, complete);
         }
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return TweenManager.to(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue);
         }
@@ -77,32 +62,32 @@ namespace DG.Tweening
             return TweenManager.to(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenManager.to(target, duration, () => target.localPosition, v => target.localPosition = TweenManager.snap(v, snapping), endValue);
+            return TweenManager.to(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return TweenManager.to(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(target.localPosition.x, TweenManager.snap(v, snapping).y, target.localPosition.z), new Vector3(0f, endValue));
+            return TweenManager.to(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), new Vector3(0f, endValue));
         }
     }
 
     public static class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = TweenManager.snap(v, snapping), endValue);
+            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(TweenManager.snap(v, snapping).x, target.anchoredPosition.y), new Vector3(endValue, 0f));
+            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(v.x, target.anchoredPosition.y), new Vector3(endValue, 0f));
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(target.anchoredPosition.x, TweenManager.snap(v, snapping).y), new Vector3(0f, endValue));
+            return TweenManager.to(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(target.anchoredPosition.x, v.y), new Vector3(0f, endValue));
         }
 
         public static Tweener DOFade(this Text target, float endValue, float duration)
@@ -121,7 +106,7 @@ namespace DG.Tweening.Core
 {
     internal static class TweenManager
     {
-        private static readonly List<Tween> tweens = new List<Tween>();
+        private static readonly List<Tweener> tweens = new List<Tweener>();
 
         // 从第一次更新时的值线性变到终值
         internal static Tweener to(Component target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end)
@@ -141,14 +126,9 @@ namespace DG.Tweening.Core
             return to(target, duration, () => new Vector3(target.color.a, 0f), v => target.color = new Color(target.color.r, target.color.g, target.color.b, v.x), new Vector3(endValue, 0f));
         }
 
-        internal static Vector3 snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
-        }
-
         internal static void update(float dt)
         {
-            foreach (Tween t in tweens.ToArray())
+            foreach (Tweener t in tweens.ToArray())
             {
                 if (t.bornFrame >= Engine.frameCount || !tweens.Contains(t))
                 {
@@ -174,7 +154,7 @@ namespace DG.Tweening.Core
             }
         }
 
-        private static void complete(Tween t)
+        private static void complete(Tweener t)
         {
             t.apply(t.loopType == LoopType.Yoyo && t.loops % 2 == 0 ? 0f : 1f);
             if (t.onComplete != null)
@@ -186,7 +166,7 @@ namespace DG.Tweening.Core
         internal static int kill(Component target, bool completeIt)
         {
             int count = 0;
-            foreach (Tween t in tweens.ToArray())
+            foreach (Tweener t in tweens.ToArray())
             {
                 if (t.target == target || t.target == target.transform)
                 {

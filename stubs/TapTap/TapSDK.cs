@@ -33,7 +33,6 @@ namespace TapTap.Bootstrap
         public static void Login(Action<string> onSuccess)
         {
             string userId = Guid.NewGuid().ToString("N");
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(userPath(), userId);
             onSuccess(userId);
         }

@@ -9,8 +9,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const int FrameRate = 60;
-        public static readonly List<GameObject> roots = new List<GameObject>();
+        internal const int FrameRate = 60;
+        internal static readonly List<GameObject> roots = new List<GameObject>();
         public static string dataPath = "./save";
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
         public static bool quitRequested;
@@ -128,24 +128,19 @@ namespace UnityEngine
 
         public static void PointerDown(GameObject go)
         {
-            send<IPointerDownHandler>(go, h => h.OnPointerDown(pointer()));
+            send<IPointerDownHandler>(go, h => h.OnPointerDown(new PointerEventData()));
         }
 
         public static void PointerUp(GameObject go)
         {
-            send<IPointerUpHandler>(go, h => h.OnPointerUp(pointer()));
+            send<IPointerUpHandler>(go, h => h.OnPointerUp(new PointerEventData()));
         }
 
         public static void Click(GameObject go)
         {
             PointerDown(go);
             PointerUp(go);
-            send<IPointerClickHandler>(go, h => h.OnPointerClick(pointer()));
-        }
-
-        private static PointerEventData pointer()
-        {
-            return new PointerEventData(Input.mousePosition);
+            send<IPointerClickHandler>(go, h => h.OnPointerClick(new PointerEventData()));
         }
 
         // 像 Unity 的事件系统：从被点的物体往上找第一个有处理者的物体

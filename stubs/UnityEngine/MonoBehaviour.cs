@@ -101,13 +101,11 @@ namespace UnityEngine
     {
         internal readonly IEnumerator root;
         internal readonly int startFrame = Engine.frameCount;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private double until;
 
         internal Coroutine(IEnumerator routine)
         {
             root = routine;
-            stack.Push(routine);
         }
 
         // 走到下一个 yield；结束时返回 false
@@ -117,27 +115,16 @@ namespace UnityEngine
             {
                 return true;
             }
-            while (stack.Count > 0)
+            if (!root.MoveNext())
             {
-                IEnumerator top = stack.Peek();
-                if (!top.MoveNext())
-                {
-                    stack.Pop();
-                    continue;
-                }
-                if (top.Current is IEnumerator)
-                {
-                    stack.Push((IEnumerator)top.Current);
-                    continue;
-                }
-                WaitForSeconds wait = top.Current as WaitForSeconds;
-                if (wait != null)
-                {
-                    until = Engine.clock + wait.seconds;
-                }
-                return true;
+                return false;
             }
-            return false;
+            WaitForSeconds wait = root.Current as WaitForSeconds;
+            if (wait != null)
+            {
+                until = Engine.clock + wait.seconds;
+            }
+            return true;
         }
     }
 

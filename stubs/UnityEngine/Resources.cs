@@ -82,16 +82,15 @@ namespace UnityEngine
         }
     }
 
-    // 按帧时钟播放：非循环的声音在 clip.length 秒后停止
+    // 按帧时钟播放：声音在 clip.length 秒后停止
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
         private double playStart = -1;
 
         public bool isPlaying
         {
-            get { return playStart >= 0 && clip != null && (loop || Engine.clock - playStart < clip.length); }
+            get { return playStart >= 0 && clip != null && Engine.clock - playStart < clip.length; }
         }
 
         public void Play()

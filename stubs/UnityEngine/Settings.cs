@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return 1f / Engine.FrameRate; } }
-        public static float time { get { return (float)Engine.clock; } }
     }
 
     public static class Screen
@@ -19,10 +18,8 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public static class Application
@@ -76,11 +73,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public struct Touch

@@ -33,12 +33,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        internal PointerEventData(Vector2 position)
-        {
-            this.position = position;
-        }
-
-        public Vector2 position { get; set; }
     }
 
     public interface IPointerDownHandler
@@ -54,10 +48,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public class UIBehaviour : MonoBehaviour
-    {
     }
 
     // 没有射线检测：指针停在最后点到的物体上，它带 Graphic 时算在 UI 上
@@ -76,16 +66,12 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
@@ -96,7 +82,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
 
@@ -106,12 +92,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour
-    {
-    }
-
     // 点击时调用 onClick
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : MonoBehaviour, IPointerClickHandler
     {
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
@@ -125,7 +107,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    public class Dropdown : MonoBehaviour
     {
         public List<OptionData> options = new List<OptionData>();
 
@@ -135,7 +117,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RectMask2D : UIBehaviour
+    public class RectMask2D : MonoBehaviour
     {
         public Vector4 padding;
     }

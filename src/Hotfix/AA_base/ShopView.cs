@@ -71,7 +71,9 @@ public class ShopView : BaseScene
         bus.addListener(GameEvent.Update_Second, (object data) =>
         {
             if (!isShow)
+            {
                 return;
+            }
             for (int i = 0; i < buildVo.huojiaVo.shelves_num; i++)
             {
                 if (isBattle && i < buildVo.monsterAry.Count && !buildVo.monsterAry[i].isCreateSucc)
@@ -98,7 +100,9 @@ public class ShopView : BaseScene
             {
                 showShelf();
                 if (isBattle)
+                {
                     diaoluoCtn.updateData();
+                }
             }
         });
         foreach (string upEvent in new string[] { GameEvent.Build_up, GameEvent.Customseat_up, GameEvent.Huojia_up })
@@ -108,7 +112,9 @@ public class ShopView : BaseScene
                 if (isMine((data as BaseEventVo).valint))
                 {
                     if (upEvent == GameEvent.Build_up)
+                    {
                         gameManager.teSkillHandle();
+                    }
                     showShelf();
                     showStaff();
                 }
@@ -117,7 +123,9 @@ public class ShopView : BaseScene
         bus.addListener(GameEvent.SUO_CHANGE, (object data) =>
         {
             if (isMine((data as BaseEventVo).valint))
+            {
                 showBase();
+            }
         });
         bus.addListener(GameEvent.Selyg, (object data) =>
         {
@@ -136,9 +144,13 @@ public class ShopView : BaseScene
             if (isMine(ev.valint))
             {
                 if (ev.valstr == "YES")
+                {
                     diaoluoCtn.showYG();
+                }
                 else
+                {
                     showStaff();
+                }
                 showShelf();
             }
         });
@@ -158,7 +170,9 @@ public class ShopView : BaseScene
         bus.addListener(GameEvent.SHOW_DEL, (object data) =>
         {
             if (isMine((data as BaseEventVo).valint))
+            {
                 showDel();
+            }
         });
         foreach (string sellEvent in new string[] { GameEvent.Ready_Sell, GameEvent.MONEY_NOT })
         {
@@ -166,7 +180,9 @@ public class ShopView : BaseScene
             {
                 BaseEventVo ev = data as BaseEventVo;
                 if (!isMine((int)ev.valVec3.y))
+                {
                     return;
+                }
                 RoleItem role = getRole((long)ev.valVec3.z);
                 if (role != null && sellEvent == GameEvent.MONEY_NOT)
                 {
@@ -184,12 +200,16 @@ public class ShopView : BaseScene
         {
             AtkObj atk = data as AtkObj;
             if (!isShow)
+            {
                 return;
+            }
             if (atk.isCustomerAtk)
             {
                 RoleItem role = getRole(atk.id);
                 if (role != null)
+                {
                     role.attack();
+                }
                 return;
             }
             G_CustomerVo gvo = gameManager.customerAry.Find(c => c.targetMonsterId == atk.id && c.buildId == buildVo.buildingVo.ID);
@@ -205,27 +225,39 @@ public class ShopView : BaseScene
             string[] ary = (data as BaseEventVo).valstr.Split('_');
             RoleItem role = isShow ? getRole(long.Parse(ary[0])) : null;
             if (role != null)
+            {
                 role.showXQ(role.getCustomerVo().xqVoAry[role.getCustomerVo().xqIndex], int.Parse(ary[1]), int.Parse(ary[2]));
+            }
         });
         bus.addListener(GameEvent.Show_shopxq2, (object data) =>
         {
             string[] ary = (data as BaseEventVo).valstr.Split('_');
             RoleItem role = isShow ? getRole(long.Parse(ary[0])) : null;
             if (role != null)
+            {
                 role.showXQ2(int.Parse(ary[1]), ary.Length > 2 ? int.Parse(ary[2]) : 3);
+            }
         });
         bus.addListener(GameEvent.Piao_zi, (object data) =>
         {
             string[] ary = (data as BaseEventVo).valstr.Split('_');
             if (!isMine(int.Parse(ary[0])))
+            {
                 return;
+            }
             RoleItem role = getRole(long.Parse(ary[3]));
             if (ary[1] != "0" && role != null)
+            {
                 role.piao(1, "+" + ary[1]);
+            }
             else if (ary[1] != "0")
+            {
                 staffAni.piao(1, "+" + ary[1]);
+            }
             if (ary[2] != "0")
+            {
                 staffAni.piao(2, "+" + ary[2]);
+            }
         });
         bus.addListener(GameEvent.Show_Zhanlip, (object data) =>
         {
@@ -241,7 +273,9 @@ public class ShopView : BaseScene
         bus.addListener(GameEvent.Create_Zhanlip, (object data) =>
         {
             if (isShow && isBattle)
+            {
                 showZhanlip(roleCtn.position, null);
+            }
         });
     }
 
@@ -251,18 +285,24 @@ public class ShopView : BaseScene
         foreach (RoleItem role in roleAry)
         {
             if (role.gameObject.activeSelf && role.getCustomerVo().buildId != id)
+            {
                 role.gameObject.SetActive(false);
+            }
         }
         foreach (G_CustomerVo gvo in gameManager.customerAry)
         {
             RoleItem role = gvo.buildId == id ? getRole(gvo.customerId) : null;
             if (role == null)
+            {
                 continue;
+            }
             Vector3 pos = role.transform.localPosition;
             if (pos.x != gvo.buildPos.x || pos.y != gvo.buildPos.y)
             {
                 if (role.getTrigger() != "Walk")
+                {
                     role.walk(gvo.buildPos.x < pos.x ? "left" : "right");
+                }
                 role.transform.localPosition = new Vector3(gvo.buildPos.x, gvo.buildPos.y, 0);
             }
             else if (role.getTrigger() == "Walk")
@@ -281,7 +321,9 @@ public class ShopView : BaseScene
         btn_diao.gameObject.SetActive(isBattle);
         staffAni.gameObject.SetActive(!isBattle);
         if (isBattle)
+        {
             diaoluoCtn.setData(buildVo);
+        }
         showBase();
         showStaff();
         showShelf();
@@ -335,16 +377,19 @@ public class ShopView : BaseScene
             ygListItemAry[i].setDiaoluo(false);
             G_StaffVo staffVo = gameManager.getStaffVo(buildVo.staffIdAry[i]);
             if (staffVo != null)
+            {
                 ygListItemAry[i].setData(staffVo, buildVo.buildingVo.build_cost);
+            }
             else
+            {
                 ygListItemAry[i].clearData();
+            }
         }
     }
 
     //货架：商店的物品、战斗建筑的怪物，及自动生产标记数
     private void showShelf()
     {
-        int bjNum = 0;
         for (int i = 0; i < buildVo.huojiaVo.shelves_num; i++)
         {
             if (isBattle)
@@ -354,10 +399,11 @@ public class ShopView : BaseScene
                 if (i < buildVo.monsterAry.Count)
                 {
                     G_MonsterVo vo = buildVo.monsterAry[i];
-                    bjNum += vo.bj;
                     item.createData(vo, vo.isCreateSucc ? 1 : 0, buildVo);
                     if (!vo.isCreateSucc)
+                    {
                         item.updateView(vo.time, vo.levelVo.made_timer);
+                    }
                 }
             }
             else
@@ -367,14 +413,23 @@ public class ShopView : BaseScene
                 if (i < buildVo.itemAry.Count)
                 {
                     G_ItemVo vo = buildVo.itemAry[i];
-                    bjNum += vo.bj;
                     item.createData(vo, vo.isCreateSucc ? 1 : 0, buildVo);
                     if (!vo.isCreateSucc)
+                    {
                         item.updateView(vo.time, System.Math.Max(vo.totalTime, vo.time));
+                    }
                 }
             }
         }
-        baseListItemAry[2].showBj(bjNum, getBjTotal());
+        baseListItemAry[2].showBj(getBjNum(), getBjTotal());
+    }
+
+    private int getBjNum()
+    {
+        int bjNum = 0;
+        buildVo.itemAry.ForEach(vo => bjNum += vo.bj);
+        buildVo.monsterAry.ForEach(vo => bjNum += vo.bj);
+        return bjNum;
     }
 
     private int getBjTotal()
@@ -413,11 +468,8 @@ public class ShopView : BaseScene
 
     private void showInfo(int bj, Vector3 pos)
     {
-        int bjNum = 0;
-        buildVo.itemAry.ForEach(vo => bjNum += vo.bj);
-        buildVo.monsterAry.ForEach(vo => bjNum += vo.bj);
         infoCtn.transform.position = pos;
-        infoCtn.show(bj, bjNum < getBjTotal() ? 1 : 0);
+        infoCtn.show(bj, getBjNum() < getBjTotal() ? 1 : 0);
     }
 
     //信息框：1标记 2物品信息 3移除物品 4掉落信息 5移除掉落
@@ -433,9 +485,13 @@ public class ShopView : BaseScene
                 return;
             }
             if (selItemVo != null)
+            {
                 selItemVo.bj = 1 - bj;
+            }
             else
+            {
                 selMonsterVo.bj = 1 - bj;
+            }
         }
         else if (type == 2 || type == 4)
         {
@@ -446,9 +502,13 @@ public class ShopView : BaseScene
                 txt = "<b>" + itemVo.item_name + "</b>\n\n" + itemVo.item_des;
             }
             else if (selItemVo != null)
+            {
                 txt = "<b>" + selItemVo.itemVo.item_name + "(等级 " + selItemVo.levelVo.item_level + ")</b>\n\n" + selItemVo.itemVo.item_des;
+            }
             else
+            {
                 txt = "<b>" + selMonsterVo.itemVo.monster_name + "(等级 " + selMonsterVo.levelVo.item_level + ")</b>\n\n" + selMonsterVo.itemVo.des;
+            }
             BaseEventVo eventvo = new BaseEventVo();
             eventvo.valVec3 = infoCtn.transform.position;
             eventvo.valVec3.z = Mathf.Ceil(txt.Length * 1f / 12) * 29;
@@ -515,9 +575,13 @@ public class ShopView : BaseScene
             return;
         }
         if (isBattle)
+        {
             buildVo.monsterAry.Add(G_MonsterVo.createItem(obj.skillVo, obj.staffId, obj.buildId));
+        }
         else
+        {
             buildVo.itemAry.Add(G_ItemVo.createItem(obj.skillVo, obj.staffId, obj.buildId));
+        }
         gameManager.parkVo.reduceGold(obj.gold);
         localManager.saveBuildAndParkData(gameManager.parkVo, gameManager.buildAry);
         EventBus.Instance().post(new BaseEvent(GameEvent.Update_base));
@@ -537,7 +601,9 @@ public class ShopView : BaseScene
         {
             TaskTool.doYdTask(14, 1, this);
             if (isFull)
+            {
                 TaskTool.doYdTask(19, 0, this);
+            }
         }
         else if (obj.buildId == (int)BuildType.build_3)
         {
@@ -547,7 +613,9 @@ public class ShopView : BaseScene
         {
             TaskTool.doYdTask(3, 1, this);
             if (isFull)
+            {
                 TaskTool.doYdTask(20, 0, this);
+            }
         }
     }
 
@@ -556,10 +624,14 @@ public class ShopView : BaseScene
     {
         G_CustomerVo gvo = gameManager.customerAry.Find(c => c.customerId == customerId && c.buildId == buildVo.buildingVo.ID);
         if (gvo == null)
+        {
             return null;
+        }
         RoleItem role = roleAry.Find(r => r.gameObject.activeSelf && r.getCustomerVo() == gvo);
         if (role != null)
+        {
             return role;
+        }
         role = roleAry.Find(r => !r.gameObject.activeSelf);
         if (role == null)
         {
@@ -590,7 +662,9 @@ public class ShopView : BaseScene
     {
         G_CustomerVo gvo = role.getCustomerVo();
         if (!isShow || gvo.buildId != buildVo.buildingVo.ID || gvo.targetMonsterId == 0)
+        {
             return;
+        }
         G_MonsterVo monsterVo = buildVo.getMonsterVo(gvo.targetMonsterId);
         if (type == AnimController.Attack_Complete && (monsterVo == null || monsterVo.hp > 0))
         {
@@ -629,7 +703,9 @@ public class ShopView : BaseScene
         {
             item.gameObject.SetActive(false);
             if (gvo != null)
+            {
                 gvo.isJianZhanlip = false;
+            }
         });
     }
 }

@@ -46,7 +46,10 @@ public class Effect : MonoBehaviour
             if (!isLoop)
             {
                 isPlaying = false;
-                if (isHide) gameObject.SetActive(false);
+                if (isHide)
+                {
+                    gameObject.SetActive(false);
+                }
                 return;
             }
             curFrame = startFrame;

@@ -25,12 +25,18 @@ public class LongTapButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         {
             isLong = true;
             downTime = alwaysTime;
-            if (longTapAction != null) longTapAction();
+            if (longTapAction != null)
+            {
+                longTapAction();
+            }
         }
         if (isLong && downTime >= alwaysTime)
         {
             downTime = 0;
-            if (longAlwaysTapAction != null) longAlwaysTapAction();
+            if (longAlwaysTapAction != null)
+            {
+                longAlwaysTapAction();
+            }
         }
     }
 

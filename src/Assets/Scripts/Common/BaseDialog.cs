@@ -23,11 +23,6 @@ public class BaseDialog : MonoBehaviour
         }
     }
 
-    public void setParam(ParamVo vo)
-    {
-        param = vo;
-    }
-
     public void show(ParamVo vo = null)
     {
         if (vo != null)

@@ -86,17 +86,7 @@ public class GameManager
     {
         G_StaffVo gsVo = new G_StaffVo();
         gsVo.staffVo = staffVo;
-        gsVo.levelVo = configManager.getStaffLvVo(staffVo.quality, 1);
-        for (int i = 0; i < staffVo.skill.Length; i++)
-        {
-            G_SkillVo skillVo = new G_SkillVo();
-            skillVo.skillVo = configManager.getBusinessSkillVo(int.Parse(staffVo.skill[i]));
-            if (Array.IndexOf(GameType.type_skillLimit, skillVo.skillVo.skill_type) != -1)
-            {
-                skillVo.levelVo = configManager.getBusinessSkillLvVo(1, skillVo.skillVo.skill_type, skillVo.skillVo.skill_quality);
-            }
-            gsVo.skillAry.Add(skillVo);
-        }
+        gsVo.reset();
         gsVo.addSkillNum(skillNum);
         staffAry.Add(gsVo);
     }
@@ -230,11 +220,17 @@ public class GameManager
                 foreach (G_SkillVo skillVo in staffVo.skillAry)
                 {
                     if (skillVo.skillVo.skill_type == SkillType.type_2)
+                    {
                         buy += skillVo.getBuySpeed(qh);
+                    }
                     else if (skillVo.skillVo.skill_type == SkillType.type_3)
+                    {
                         sale += skillVo.getSalePrice(qh);
+                    }
                     else if (skillVo.skillVo.skill_type == SkillType.type_4)
+                    {
                         produce += skillVo.getProduceSpeed(qh);
+                    }
                 }
                 Business_skillVo teVo = configManager.getBusinessSkillVo(staffVo.staffVo.passive_skill);
                 if (teVo != null && teVo.skill_type == SkillType.type_1)
@@ -244,11 +240,17 @@ public class GameManager
                 }
             }
             if (buy > 0)
+            {
                 staffBuySp[buildId] = 100 - buy;
+            }
             if (sale > 0)
+            {
                 staffSale[buildId] = sale;
+            }
             if (produce > 0)
+            {
                 staffShengchanSp[buildId] = produce;
+            }
         }
     }
 
@@ -268,14 +270,22 @@ public class GameManager
             {
                 int val = int.Parse(teAry[j].type_para[0]);
                 if (teAry[j].skill_type == SkillType.type_4)
+                {
                     sp += val;
-                else if (teAry[j].skill_type == 5)//怪物攻击
+                }
+                else if (teAry[j].skill_type == SkillType.type_5)
+                {
                     monsterAddAtk[buildId] = (monsterAddAtk.ContainsKey(buildId) ? monsterAddAtk[buildId] : 0) + val;
+                }
                 else if (teAry[j].skill_type == SkillType.type_9)//(需求类型，几率)
+                {
                     deBuffMap[buildId] = teAry[j].type_para[1] + "_" + val;
+                }
             }
             if (sp > 0)
+            {
                 shengchanSp[buildId] = sp;
+            }
         }
     }
 
@@ -320,6 +330,6 @@ public class GameManager
 
     public static int getRealExp(int exp, int buildCost)
     {
-        return (int)((long)exp * buildCost / 1000);
+        return getRealGold(exp, buildCost);
     }
 }

@@ -5,6 +5,7 @@ public class SkillType
     public const int type_2 = 2;//进货速度
     public const int type_3 = 3;//贩卖价格
     public const int type_4 = 4;//生产速度
+    public const int type_5 = 5;//怪物攻击
     public const int type_7 = 7;//叫卖
     public const int type_8 = 8;//生产怪物
     public const int type_9 = 9;//物品附加需求

@@ -62,7 +62,7 @@ public class ZuanshiADDialog : BaseDialog
         txt_title.text = title;
         txt_desc.text = desc;
         //-1 没有钻石选项
-        btn_zuan.gameObject.SetActive(zuan != -1 && action != null);
+        btn_zuan.gameObject.SetActive(zuan != -1);
         btn_zuan.transform.Find("Text").GetComponent<Text>().text = zuan.ToString();
         btn_ad.transform.Find("Text").GetComponent<Text>().text = "观看广告";
     }
