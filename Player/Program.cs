@@ -7,6 +7,8 @@ using UnityEngine;
 
 public static class Program
 {
+    static GameObject downGo;
+
     public static void Main(string[] args)
     {
         for (int i = 0; i + 1 < args.Length; i += 2)
@@ -57,6 +59,20 @@ public static class Program
                 Engine.PointerDown(go);
                 Engine.Tick(num(p[2]));
                 Engine.PointerUp(go);
+                Engine.Frame();
+                break;
+            case "down":
+                downGo = find(p[1]);
+                Engine.PointerDown(downGo);
+                Engine.Frame();
+                break;
+            case "up":
+                Engine.Release(downGo);
+                downGo = null;
+                Engine.Frame();
+                break;
+            case "touch":
+                Engine.SetTouches(p.Skip(1).Select(num).ToArray());
                 Engine.Frame();
                 break;
             case "send":

@@ -109,8 +109,7 @@ public class BuildingTests
         Engine.PointerDown(plot);
         Engine.SetMouse(400, 800);
         Engine.Frame();
-        Engine.PointerUp(plot);
-        plot.GetComponent<Build>().OnPointerClick(null);
+        Engine.Release(plot);
         Engine.Frame();
         Assert.NotEqual(pos, map.position);
         Assert.False(Engine.Find(dialog + "btn_ok").activeInHierarchy);

@@ -115,8 +115,7 @@ public class MainScreenTests
         Assert.DoesNotContain(PromptCont.gold_not, Engine.Show("GameView/topCanvas"));
     }
 
-    [Fact]
-    public void draggingTheMapMovesItWithinItsBounds()
+    static Transform pastIntro()
     {
         Play.start(Play.newDir());
         for (int i = 0; i < 3; i++)
@@ -124,24 +123,67 @@ public class MainScreenTests
             Play.click("GameView/btn_yd");
         }
         TaskTool.duihuaDialog.hide();
-        GameView view = Play.find("GameView").GetComponent<GameView>();
-        Transform map = Play.find("GameView/mainCtn").transform;
+        return Play.find("GameView/mainCtn").transform;
+    }
+
+    [Fact]
+    public void pressMoveAndReleaseDragsTheMapWithinItsBounds()
+    {
+        Transform map = pastIntro();
+        GameObject ground = Play.find("GameView/mainCtn");
         Vector3 before = map.position;
         Engine.SetMouse(300, 500);
-        view.OnMouseDown();
+        Engine.PointerDown(ground);
         Engine.SetMouse(700, 300);
-        view.OnMouseDrag();
-        view.OnMouseUp();
+        Engine.Frame();
         Assert.True(map.position.x > before.x);
         Assert.True(map.position.y < before.y);
         Assert.Equal(map.position.x.ToString(), GameManager.Instance().parkVo.moveScaleAry[1]);
 
-        Engine.SetMouse(0, 0);
-        view.OnMouseDown();
         Engine.SetMouse(100000, 100000);
-        view.OnMouseDrag();
+        Engine.Frame();
         Assert.Equal(-Camera.main.orthographicSize * Screen.width / Screen.height, map.position.x, 3);
         Assert.Equal(-Camera.main.orthographicSize, map.position.y, 3);
+
+        Engine.Release(ground);
+        Vector3 released = map.position;
+        Engine.SetMouse(0, 0);
+        Engine.Tick(0.2f);
+        Assert.Equal(released, map.position);
+    }
+
+    [Fact]
+    public void pinchShrinksAndSpreadGrowsTheMapWithinItsScales()
+    {
+        Transform map = pastIntro();
+        Engine.SetTouches(100, 900, 1000, 900);
+        Engine.Frame();
+        Engine.SetTouches(500, 900, 600, 900);
+        Engine.Frame();
+        Assert.Equal(0.375f, map.localScale.x, 3);
+
+        Engine.SetTouches();
+        Engine.Frame();
+        Engine.SetTouches(500, 900, 600, 900);
+        Engine.Frame();
+        Engine.SetTouches(0, 900, 1080, 900);
+        Engine.Frame();
+        Assert.Equal(0.5f, map.localScale.x, 3);
+    }
+
+    [Fact]
+    public void aTapAnywhereClosesAnOpenTip()
+    {
+        pastIntro();
+        string loot = "GameView/sceneUI/ShopView(Clone)/diaoluoCtn/Image/dlListCtn/btn_add";
+        Play.click("GameView/mainCtn/buildCtn/Build9");
+        Play.click("GameView/sceneUI/ShopView(Clone)/btn_diao");
+        Engine.PointerDown(Play.find(loot));
+        Engine.Tick(0.6f);
+        Engine.PointerUp(Play.find(loot));
+        Assert.Contains("增加声望", Engine.Show("GameView/tips"));
+        Play.click("GameView/sceneUI/ShopView(Clone)/btn_base");
+        Assert.Equal("", Engine.Show("GameView/tips"));
     }
 
     [Fact]

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
         public static bool quitRequested;
         internal static int frameCount;
+        private static readonly List<MonoBehaviour> mouseTargets = new List<MonoBehaviour>();
 
         internal static double clock { get { return frameCount / (double)FrameRate; } }
 
@@ -27,7 +28,8 @@ namespace UnityEngine
             Input.touches.Clear();
             Input.mousePosition = Vector3.zero;
             TweenManager.clear();
-            Random.InitState(0);
+            Random.InitState(Environment.TickCount);
+            mouseTargets.Clear();
             Resources.clear();
             Camera.reset();
             EventSystem.current.pointerOver = null;
@@ -48,6 +50,14 @@ namespace UnityEngine
                 collect(root, list);
             }
             list.RemoveAll(mb => mb.bornFrame >= frameCount || (mb.started && mb.updateFn == null && mb.lateFn == null && mb.routines.Count == 0));
+            // 按住时每帧 OnMouseDrag，在 Update 之前，如同 Unity
+            foreach (MonoBehaviour mb in mouseTargets.ToArray())
+            {
+                if (mb.mouseDragFn != null && mb.live())
+                {
+                    mb.mouseDragFn();
+                }
+            }
             foreach (MonoBehaviour mb in list)
             {
                 if (!mb.started && mb.live())
@@ -126,19 +136,51 @@ namespace UnityEngine
             return go;
         }
 
+        // 按下也是 Unity 的鼠标消息：发给被按的物体或最近的定义了 OnMouseDown 的父物体（GameView 的碰撞体盖住整张地图）
         public static void PointerDown(GameObject go)
         {
             send<IPointerDownHandler>(go, h => h.OnPointerDown(new PointerEventData()));
+            mouseTargets.Clear();
+            for (Transform t = go.transform; t != null && mouseTargets.Count == 0; t = t.parentTr)
+            {
+                foreach (Component c in t.gameObject.comps)
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (mb != null && mb.mouseDownFn != null && mb.live())
+                    {
+                        mouseTargets.Add(mb);
+                    }
+                }
+            }
+            foreach (MonoBehaviour mb in mouseTargets)
+            {
+                mb.mouseDownFn();
+            }
         }
 
         public static void PointerUp(GameObject go)
         {
             send<IPointerUpHandler>(go, h => h.OnPointerUp(new PointerEventData()));
+            MonoBehaviour[] targets = mouseTargets.ToArray();
+            mouseTargets.Clear();
+            foreach (MonoBehaviour mb in targets)
+            {
+                if (mb.mouseUpFn != null)
+                {
+                    mb.mouseUpFn();
+                }
+            }
         }
 
         public static void Click(GameObject go)
         {
             PointerDown(go);
+            Release(go);
+        }
+
+        // 抬起：pointer up 再点击，如同一次轻点的后半
+        public static void Release(GameObject go)
+        {
             PointerUp(go);
             send<IPointerClickHandler>(go, h => h.OnPointerClick(new PointerEventData()));
         }
@@ -174,6 +216,18 @@ namespace UnityEngine
         public static void SetMouse(float x, float y)
         {
             Input.mousePosition = new Vector3(x, y, 0f);
+        }
+
+        // 两根手指停在这些屏幕点上（x1 y1 x2 y2）；不给点则抬起
+        public static void SetTouches(params float[] xy)
+        {
+            Input.touches.Clear();
+            for (int i = 0; i + 1 < xy.Length; i += 2)
+            {
+                Touch touch = new Touch();
+                touch.position = new Vector2(xy[i], xy[i + 1]);
+                Input.touches.Add(touch);
+            }
         }
 
         public static void Pause(bool p)

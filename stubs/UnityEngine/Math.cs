@@ -19,9 +19,6 @@ namespace UnityEngine
             return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
@@ -113,7 +110,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random rng = new System.Random(0);
+        // 如同 Unity 每次启动：不调用 InitState 时按时钟取种子
+        private static System.Random rng = new System.Random(Environment.TickCount);
 
         public static void InitState(int seed)
         {

@@ -21,6 +21,9 @@ namespace UnityEngine
         internal Action updateFn;
         internal Action lateFn;
         internal Action<bool> pauseFn;
+        internal Action mouseDownFn;
+        internal Action mouseDragFn;
+        internal Action mouseUpFn;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -57,6 +60,9 @@ namespace UnityEngine
             updateFn = (Action)message("Update", typeof(Action));
             lateFn = (Action)message("LateUpdate", typeof(Action));
             pauseFn = (Action<bool>)message("OnApplicationPause", typeof(Action<bool>), typeof(bool));
+            mouseDownFn = (Action)message("OnMouseDown", typeof(Action));
+            mouseDragFn = (Action)message("OnMouseDrag", typeof(Action));
+            mouseUpFn = (Action)message("OnMouseUp", typeof(Action));
         }
 
         // Unity 按名字找消息方法，不论访问级别

@@ -78,7 +78,7 @@ namespace UnityEngine.UI
 
         internal override string shown()
         {
-            return enabled && sprite != null ? " [" + sprite.name + "]" : null;
+            return (sprite != null ? " [" + sprite.name + "]" : "") + (enabled ? "" : " (off)");
         }
     }
 
