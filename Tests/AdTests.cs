@@ -17,10 +17,9 @@ public class AdTests
     }
 
     /** 存档里的上次打开时间比现在早/晚 ahead 秒 */
-    static void saveOpenTime(int ahead, int zuobiNum)
+    static void saveOpenTime(int ahead)
     {
         gm.parkVo.openTime3 = GameTool.GetTimeStamp() + ahead;
-        gm.parkVo.zuobiNum = zuobiNum;
         gm.localManager.saveParkData(gm.parkVo);
     }
 
@@ -63,7 +62,7 @@ public class AdTests
 
         Play.start(dir);
         Assert.Equal(0, gm.parkVo.buyZuanNum);
-        saveOpenTime(-86400, 1);
+        saveOpenTime(-86400);
         Play.start(dir);
         Assert.Equal(5, gm.parkVo.buyZuanNum);
         Assert.Equal(100, gm.parkVo.zuan);
@@ -74,12 +73,12 @@ public class AdTests
     {
         string dir = Play.newDir();
         Play.start(dir);
-        saveOpenTime(500, 0);
+        saveOpenTime(500);
         Play.start(dir);
         Assert.False(Engine.Find(dialog).activeSelf);
         Assert.NotNull(gm.taskVo);
 
-        saveOpenTime(3600, 0);
+        saveOpenTime(3600);
         Play.start(dir);
         Assert.Equal(cheatDesc, Play.text(dialog + "/txt_desc"));
         Assert.Null(gm.taskVo);
@@ -88,7 +87,7 @@ public class AdTests
         Assert.Equal(1, gm.parkVo.zuobiNum);
         Assert.Equal("传说，森林之王陨落时", Play.text("GameView/txt_yd"));
 
-        saveOpenTime(3600, 1);
+        saveOpenTime(3600);
         Play.start(dir);
         Assert.False(Engine.Find(dialog).activeSelf);
         Assert.False(Engine.Find("GameView/mainCtn").activeSelf);
@@ -114,7 +113,6 @@ public class AdTests
         Assert.Equal("3/4", Play.text("GameView/Canvas/Panel/Bottom/btn_zhao/Text"));
 
         p.openTime3 = GameTool.GetTimeStamp() + 3600;
-        p.zuobiNum = 0;
         Engine.Pause(true);
         Engine.Pause(false);
         Assert.Equal(cheatDesc, Play.text(dialog + "/txt_desc"));

@@ -224,6 +224,24 @@ public class BuildingTests
     }
 
     [Fact]
+    public void aDungeonAtLevelFiveHasBothItsSpecialSkills()
+    {
+        GameManager gm = begin(Play.newDir(), 100000);
+        G_BuildVo buildVo = gm.getBuildVo(9);
+        Play.click("GameView/mainCtn/buildCtn/Build9");
+        Play.click(shop + "btn_base");
+        Assert.Equal("20_2", GameManager.deBuffMap[9]);//瘴气
+        Assert.False(GameManager.monsterAddAtk.ContainsKey(9));
+        for (int i = 0; i < 50 && buildVo.levelVo.build_level < 5; i++)
+        {
+            Play.click(shop + "baseCtn/BaseListItem1/btn_up");
+        }
+        Assert.Equal(5, buildVo.levelVo.build_level);
+        Assert.Equal(3, GameManager.monsterAddAtk[9]);//凶猛
+        Assert.Equal("20_2", GameManager.deBuffMap[9]);
+    }
+
+    [Fact]
     public void markedGoodIsRequeuedWhenSoldOutAndMarksAreLimited()
     {
         GameManager gm = begin(Play.newDir(), 5000);

@@ -40,10 +40,15 @@ public class CustomerTests
     }
 
     /** 一位只有一个需求的顾客如选人界面那样送进园区；引导过了挡着进商店的"黑森林养怪" */
-    static G_CustomerVo arrive(int xqType, int targetId, int num, int gold)
+    static G_CustomerVo arrive(int xqType, int targetId, int num, int gold, bool isFuhao = false)
     {
         GameManager gm = GameManager.Instance();
         G_CustomerVo c = gm.configManager.getCustomerVoAry(1, 1)[0];
+        if (isFuhao)
+        {
+            c.customerVo.ID = CustomerType.fuhao;
+            c.customerVo.skeleton = CustomerType.fuhao;
+        }
         Customer_needVo needVo = gm.configManager.getNeedVo(xqType);
         XQVo xq = new XQVo();
         xq.type = xqType;
@@ -113,6 +118,24 @@ public class CustomerTests
     }
 
     [Fact]
+    public void theRichCustomerBuysOutAShopAndPaysItsGoldAndFame()
+    {
+        GameManager gm = begin();
+        G_BuildVo b = shop(gm, 10101);
+        G_ItemVo item = ready(G_ItemVo.createItem(gm.getStaffVo(10101).skillAry[0], 10101, 1));
+        item.num = 40;
+        b.itemAry.Add(item);
+        int gold = item.getSaleGold(1, b.buildingVo.build_cost) * 40;
+        int exp = item.getSaleExp() * 40;
+        arrive(2, item.itemVo.ID, 1, 100000, true);
+        long exp0 = gm.parkVo.exp;
+        Engine.Tick(30);
+        Assert.Empty(b.itemAry);
+        Assert.Equal(800 + gold, gm.parkVo.getGold());
+        Assert.Equal(exp0 + exp, gm.parkVo.exp);
+    }
+
+    [Fact]
     public void aCustomerWithoutGoldLeavesWithoutBuying()
     {
         GameManager gm = begin();
@@ -151,6 +174,24 @@ public class CustomerTests
         Assert.True(c.hp < c.levelVo.hp);
         Assert.DoesNotContain(c.customerId, b.guaiPosAry);
         Assert.Null(c.xqVoAry[0]);
+    }
+
+    [Fact]
+    public void aCustomerWhoWantsHoneyAfterAFightInTheMiasmaKeepsHisMana()
+    {
+        GameManager gm = begin();
+        shop(gm, 10101);
+        G_BuildVo b = gm.getBuildVo(9);
+        b.staffIdAry[0] = 20901;
+        G_MonsterVo m = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
+        m.time = 0;
+        m.isCreateSucc = true;
+        b.monsterAry.Add(m);
+        GameManager.deBuffMap[9] = "100_2";//瘴气：这次必中
+        G_CustomerVo c = arrive(1, 0, 1, 300);
+        Engine.Tick(35);
+        Assert.Contains(c.xqVoAry, xq => xq != null && xq.type == 2);
+        Assert.True(c.fl > 0);
     }
 
     [Fact]

@@ -66,6 +66,26 @@ public class MainScreenTests
     }
 
     [Fact]
+    public void offlineGoldIsPaidOnceWhileTheGuideDialogueIsOpen()
+    {
+        Play.start(Play.newDir());
+        for (int i = 0; i < 3; i++)
+        {
+            Play.click("GameView/btn_yd");
+        }
+        Assert.True(TaskTool.duihuaDialog.isShow);
+        GameManager gm = GameManager.Instance();
+        gm.localManager.heartTime -= 1000;
+        int paid = (int)(3 * offlineGoldPerPeriod());
+        for (int i = 0; i < 2; i++)
+        {
+            Engine.Pause(true);
+            Engine.Pause(false);
+            Assert.Equal(paid, gm.parkVo.getGold());
+        }
+    }
+
+    [Fact]
     public void offlinePeriodsAreCappedAt96()
     {
         string dir = Play.newDir();

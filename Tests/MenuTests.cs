@@ -248,12 +248,15 @@ public class MenuTests
         Assert.Equal("熊猫掌柜", Play.text(menu + "staffCtn/grid2/gameObj(Clone)/txt_name"));
         Play.click(menu + "staffCtn/grid2/gameObj(Clone)");
         Assert.Equal("雇佣费用 150", Play.text(info + "btn_buy/Text"));
+        Assert.False(shown(info + "btn_reset"));
         Play.click(info + "btn_buy");
         Assert.Equal(50, gm.parkVo.zuan);
         Assert.Equal(1, gm.getStaffVo(20101).levelVo.level);
         Assert.False(shown(info));
         Assert.Contains("熊猫掌柜", Engine.Show(menu + "staffCtn/grid"));
         Assert.DoesNotContain("熊猫掌柜", Engine.Show(menu + "staffCtn/grid2"));
+        Play.click(menu + "staffCtn/grid/gameObj(Clone)");
+        Assert.True(shown(info + "btn_reset"));
     }
 
     [Fact]

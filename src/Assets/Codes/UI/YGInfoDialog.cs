@@ -134,11 +134,13 @@ public class YGInfoDialog : BaseDialog {
         staffId = vo.paramInt;
         if (isFei) {
             btn_buy.transform.gameObject.SetActive(true);
+            btn_reset.gameObject.SetActive(false);
             showFeiStaffInfo(configManager.getStaffVo(staffId));
         }
         else {
             staffVo = gameManager.getStaffVo(staffId);
             btn_buy.transform.gameObject.SetActive(false);
+            btn_reset.gameObject.SetActive(true);
             showStaffInfo();
         }
         

@@ -264,9 +264,10 @@ public class GameManager
         {
             G_BuildVo buildVo = buildAry[i];
             int buildId = buildVo.buildingVo.ID;
-            int sp = configManager.getUnlockAry(buildVo.levelVo.build_level)[GameType.unlock_3] * 5;
+            int[] unlockAry = configManager.getUnlockAry(buildVo.levelVo.build_level);
+            int sp = unlockAry[GameType.unlock_3] * 5;
             List<Business_skillVo> teAry = configManager.getTeSkillVoAry(buildId);
-            for (int j = 0; j < teAry.Count && j < buildVo.specialSkillVo.speical_num; j++)
+            for (int j = 0; j < teAry.Count && j < buildVo.specialSkillVo.speical_num + unlockAry[GameType.unlock_4]; j++)
             {
                 int val = int.Parse(teAry[j].type_para[0]);
                 if (teAry[j].skill_type == SkillType.type_4)

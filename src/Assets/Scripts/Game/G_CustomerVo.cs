@@ -168,12 +168,12 @@ public class G_CustomerVo {
         }
     }
 
-    //魔力被减益耗尽：有魔力药就喝掉，并去掉这个图标的需求
+    //魔力耗尽时喝掉带着的魔力药，喝了就去掉这个图标的需求
     public void eatMagic(int icon)
     {
-        fl = 0;
+        bool isEmpty = fl <= 0;
         eatMagic();
-        for (int i = 0; fl > 0 && i < xqVoAry.Length; i++)
+        for (int i = 0; isEmpty && fl > 0 && i < xqVoAry.Length; i++)
         {
             if (xqVoAry[i] != null && xqVoAry[i].icon == icon)
             {

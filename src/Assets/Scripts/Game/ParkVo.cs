@@ -21,7 +21,7 @@ public class ParkVo
     public int mfBxCount;
     public int openTime3;
     public int buyZuanNum;
-    public int zuobiNum = 1;
+    public int zuobiNum;
     //当前等级的标准差和顾客上限
     public int fc;
     public int gk_max;

@@ -728,13 +728,13 @@ public class GameView : BaseScene
                 parkVo.addGold(city2);
                 localManager.saveParkData(parkVo);
             }
+            localManager.saveTimeData();
             if (!TaskTool.duihuaDialog.isShow)
             {
 
                 ParamVo paramVo = new ParamVo();
                 paramVo.paramInt = city2;
                 lixianDialog.show(paramVo);
-                localManager.saveTimeData();
             }
         }
     }
@@ -1311,6 +1311,7 @@ public class GameView : BaseScene
                 TaskTool.dobuyTask(-1, -1, itemVo.itemVo.ID, itemVo.itemVo.bind_need_id, itemVo.num, allGold, buildVo.buildingVo.ID);
             }
             parkVo.addGold(allGold);
+            parkVo.exp += uAllExp;
             localManager.saveBuildAndParkData(parkVo, gameManager.buildAry);
             showBaseData();
             EventBus.Instance().post(new BaseEvent(GameEvent.Piao_zi, new BaseEventVo(buildVo.buildingVo.ID.ToString() + "_"
