@@ -120,7 +120,14 @@ public class DelCtn : MonoBehaviour {
         }
         index = lvAry.Count - 1;
         btn_right.gameObject.SetActive(false);
-        btn_left.gameObject.SetActive(lvAry.Count > 1);
+        if (lvAry.Count == 1)
+        {
+            btn_left.gameObject.SetActive(false);
+        }
+        else
+        {
+            btn_left.gameObject.SetActive(true);
+        }
 
         txt_lv.text = "移除所有";
         txt_info.text = "移除所有的物品,但保留所有等待生产的物品";

@@ -105,21 +105,9 @@ public class ShopView : BaseScene
                 }
             }
         });
-        foreach (string upEvent in new string[] { GameEvent.Build_up, GameEvent.Customseat_up, GameEvent.Huojia_up })
-        {
-            bus.addListener(upEvent, (object data) =>
-            {
-                if (isMine((data as BaseEventVo).valint))
-                {
-                    if (upEvent == GameEvent.Build_up)
-                    {
-                        gameManager.teSkillHandle();
-                    }
-                    showShelf();
-                    showStaff();
-                }
-            });
-        }
+        bus.addListener(GameEvent.Build_up, (object data) => onUp(data as BaseEventVo, true));
+        bus.addListener(GameEvent.Customseat_up, (object data) => onUp(data as BaseEventVo, false));
+        bus.addListener(GameEvent.Huojia_up, (object data) => onUp(data as BaseEventVo, false));
         bus.addListener(GameEvent.SUO_CHANGE, (object data) =>
         {
             if (isMine((data as BaseEventVo).valint))
@@ -174,28 +162,8 @@ public class ShopView : BaseScene
                 showDel();
             }
         });
-        foreach (string sellEvent in new string[] { GameEvent.Ready_Sell, GameEvent.MONEY_NOT })
-        {
-            bus.addListener(sellEvent, (object data) =>
-            {
-                BaseEventVo ev = data as BaseEventVo;
-                if (!isMine((int)ev.valVec3.y))
-                {
-                    return;
-                }
-                RoleItem role = getRole((long)ev.valVec3.z);
-                if (role != null && sellEvent == GameEvent.MONEY_NOT)
-                {
-                    role.showXQ2(3, 3);
-                }
-                else if (role != null)
-                {
-                    role.hideXQ();
-                    staffAni.idle(role.transform.localPosition.x < staffAni.transform.localPosition.x ? "left" : "right");
-                }
-                EventBus.Instance().post(new BaseEvent(GameEvent.Start_Sell, ev));
-            });
-        }
+        bus.addListener(GameEvent.Ready_Sell, (object data) => onSell(data as BaseEventVo, false));
+        bus.addListener(GameEvent.MONEY_NOT, (object data) => onSell(data as BaseEventVo, true));
         bus.addListener(GameEvent.Atk, (object data) =>
         {
             AtkObj atk = data as AtkObj;
@@ -212,12 +180,16 @@ public class ShopView : BaseScene
                 }
                 return;
             }
-            G_CustomerVo gvo = gameManager.customerAry.Find(c => c.targetMonsterId == atk.id && c.buildId == buildVo.buildingVo.ID);
-            if (gvo != null)
+            for (int i = 0; i < gameManager.customerAry.Count; i++)
             {
-                RoleItem role = getRole(gvo.customerId);
-                role.hit();
-                role.updateHp();
+                G_CustomerVo gvo = gameManager.customerAry[i];
+                if (gvo.targetMonsterId == atk.id && gvo.buildId == buildVo.buildingVo.ID)
+                {
+                    RoleItem role = getRole(gvo.customerId);
+                    role.hit();
+                    role.updateHp();
+                    break;
+                }
             }
         });
         bus.addListener(GameEvent.Show_shopxq, (object data) =>
@@ -341,6 +313,40 @@ public class ShopView : BaseScene
         return isShow && buildId == buildVo.buildingVo.ID;
     }
 
+    //建筑、服务台、货架升级
+    private void onUp(BaseEventVo ev, bool isBuildUp)
+    {
+        if (isMine(ev.valint))
+        {
+            if (isBuildUp)
+            {
+                gameManager.teSkillHandle();
+            }
+            showShelf();
+            showStaff();
+        }
+    }
+
+    //开始贩卖，或顾客钱不够
+    private void onSell(BaseEventVo ev, bool isMoneyNot)
+    {
+        if (!isMine((int)ev.valVec3.y))
+        {
+            return;
+        }
+        RoleItem role = getRole((long)ev.valVec3.z);
+        if (role != null && isMoneyNot)
+        {
+            role.showXQ2(3, 3);
+        }
+        else if (role != null)
+        {
+            role.hideXQ();
+            staffAni.idle(role.transform.localPosition.x < staffAni.transform.localPosition.x ? "left" : "right");
+        }
+        EventBus.Instance().post(new BaseEvent(GameEvent.Start_Sell, ev));
+    }
+
     private void showTab(string tabName)
     {
         AudioMgr.instance.playSound("audio/qt/tab");
@@ -427,8 +433,14 @@ public class ShopView : BaseScene
     private int getBjNum()
     {
         int bjNum = 0;
-        buildVo.itemAry.ForEach(vo => bjNum += vo.bj);
-        buildVo.monsterAry.ForEach(vo => bjNum += vo.bj);
+        for (int i = 0; i < buildVo.itemAry.Count; i++)
+        {
+            bjNum += buildVo.itemAry[i].bj;
+        }
+        for (int i = 0; i < buildVo.monsterAry.Count; i++)
+        {
+            bjNum += buildVo.monsterAry[i].bj;
+        }
         return bjNum;
     }
 
@@ -518,7 +530,7 @@ public class ShopView : BaseScene
         }
         else if (type == 3)
         {
-            if (selMonsterVo != null && !canDel(selMonsterVo))
+            if (selMonsterVo != null && !gameManager.isNoBattle(selMonsterVo))
             {
                 SceneTool.prompt(PromptCont.guai_battle);
                 return;
@@ -528,7 +540,14 @@ public class ShopView : BaseScene
         }
         else
         {
-            buildVo.dlAry.Remove(buildVo.dlAry.Find(vo => vo.itemVo.ID == selDlId));
+            for (int i = 0; i < buildVo.dlAry.Count; i++)
+            {
+                if (buildVo.dlAry[i].itemVo.ID == selDlId)
+                {
+                    buildVo.dlAry.RemoveAt(i);
+                    break;
+                }
+            }
             diaoluoCtn.updateData();
         }
         localManager.saveBuildData(gameManager.buildAry);
@@ -538,25 +557,57 @@ public class ShopView : BaseScene
     //按等级移除已生产好的物品(正在战斗的怪物除外)
     private void showDel()
     {
-        List<int> lvAry = isBattle ? buildVo.monsterAry.FindAll(canDel).ConvertAll(vo => vo.levelVo.item_level)
-            : buildVo.itemAry.FindAll(vo => vo.isCreateSucc).ConvertAll(vo => vo.levelVo.item_level);
+        List<int> lvAry = new List<int>();
+        if (isBattle)
+        {
+            for (int i = 0; i < buildVo.monsterAry.Count; i++)
+            {
+                if (gameManager.isNoBattle(buildVo.monsterAry[i]))
+                {
+                    lvAry.Add(buildVo.monsterAry[i].levelVo.item_level);
+                }
+            }
+        }
+        else
+        {
+            for (int i = 0; i < buildVo.itemAry.Count; i++)
+            {
+                if (buildVo.itemAry[i].isCreateSucc)
+                {
+                    lvAry.Add(buildVo.itemAry[i].levelVo.item_level);
+                }
+            }
+        }
         int maxLv = -1;
-        lvAry.ForEach(lv => maxLv = System.Math.Max(maxLv, lv));
+        for (int i = 0; i < lvAry.Count; i++)
+        {
+            maxLv = System.Math.Max(maxLv, lvAry[i]);
+        }
         int[] ary = new int[maxLv + 1];
-        lvAry.ForEach(lv => ary[lv] = 1);
+        for (int i = 0; i < lvAry.Count; i++)
+        {
+            ary[lvAry[i]] = 1;
+        }
         delCtn.gameObject.SetActive(true);
         delCtn.setData(ary, maxLv, (lv) =>
         {
-            buildVo.itemAry.RemoveAll(vo => vo.isCreateSucc && (lv == -1 || vo.levelVo.item_level <= lv));
-            buildVo.monsterAry.RemoveAll(vo => canDel(vo) && (lv == -1 || vo.levelVo.item_level <= lv));
+            for (int i = buildVo.itemAry.Count - 1; i >= 0; i--)
+            {
+                if (buildVo.itemAry[i].isCreateSucc && (lv == -1 || buildVo.itemAry[i].levelVo.item_level <= lv))
+                {
+                    buildVo.itemAry.RemoveAt(i);
+                }
+            }
+            for (int i = buildVo.monsterAry.Count - 1; i >= 0; i--)
+            {
+                if (gameManager.isNoBattle(buildVo.monsterAry[i]) && (lv == -1 || buildVo.monsterAry[i].levelVo.item_level <= lv))
+                {
+                    buildVo.monsterAry.RemoveAt(i);
+                }
+            }
             localManager.saveBuildData(gameManager.buildAry);
             showShelf();
         });
-    }
-
-    private bool canDel(G_MonsterVo vo)
-    {
-        return vo.isCreateSucc && !gameManager.customerAry.Exists(c => c.targetMonsterId == vo.monsterId);
     }
 
     //生产物品或怪物：货架有空位且金币足够
@@ -622,17 +673,31 @@ public class ShopView : BaseScene
     //建筑里的顾客：没有就从 RoleItem 预制体新建
     private RoleItem getRole(long customerId)
     {
-        G_CustomerVo gvo = gameManager.customerAry.Find(c => c.customerId == customerId && c.buildId == buildVo.buildingVo.ID);
+        G_CustomerVo gvo = null;
+        for (int i = 0; i < gameManager.customerAry.Count; i++)
+        {
+            if (gameManager.customerAry[i].customerId == customerId && gameManager.customerAry[i].buildId == buildVo.buildingVo.ID)
+            {
+                gvo = gameManager.customerAry[i];
+                break;
+            }
+        }
         if (gvo == null)
         {
             return null;
         }
-        RoleItem role = roleAry.Find(r => r.gameObject.activeSelf && r.getCustomerVo() == gvo);
-        if (role != null)
+        RoleItem role = null;
+        for (int i = 0; i < roleAry.Count; i++)
         {
-            return role;
+            if (roleAry[i].gameObject.activeSelf && roleAry[i].getCustomerVo() == gvo)
+            {
+                return roleAry[i];
+            }
+            if (role == null && !roleAry[i].gameObject.activeSelf)
+            {
+                role = roleAry[i];
+            }
         }
-        role = roleAry.Find(r => !r.gameObject.activeSelf);
         if (role == null)
         {
             GameObject obj = Instantiate(Resources.Load("prefab/scene/main/RoleItem")) as GameObject;
@@ -682,7 +747,15 @@ public class ShopView : BaseScene
     //战利品：从怪物倒下处飞向捡的顾客
     private void showZhanlip(Vector3 pos, G_CustomerVo gvo)
     {
-        Zhanlip item = zhanlipAry.Find(z => !z.gameObject.activeSelf);
+        Zhanlip item = null;
+        for (int i = 0; i < zhanlipAry.Count; i++)
+        {
+            if (!zhanlipAry[i].gameObject.activeSelf)
+            {
+                item = zhanlipAry[i];
+                break;
+            }
+        }
         if (item == null)
         {
             GameObject obj = Instantiate(zhanlip);

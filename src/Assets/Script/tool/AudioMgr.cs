@@ -30,7 +30,15 @@ public class AudioMgr : MonoBehaviour
         {
             return;
         }
-        AudioSource source = soundAry.Find(s => !s.isPlaying);
+        AudioSource source = null;
+        for (int i = 0; i < soundAry.Count; i++)
+        {
+            if (!soundAry[i].isPlaying)
+            {
+                source = soundAry[i];
+                break;
+            }
+        }
         if (source == null)
         {
             source = gameObject.AddComponent<AudioSource>();

@@ -63,23 +63,47 @@ public class GameManager
 
     public G_BuildVo getBuildVo(int buildId)
     {
-        return buildAry.Find(vo => vo.buildingVo.ID == buildId);
+        for (int i = 0; i < buildAry.Count; i++)
+        {
+            if (buildAry[i].buildingVo.ID == buildId)
+            {
+                return buildAry[i];
+            }
+        }
+        return null;
     }
 
     public G_StaffVo getStaffVo(int staffId)
     {
-        return staffAry.Find(vo => vo.staffVo.ID == staffId);
+        for (int i = 0; i < staffAry.Count; i++)
+        {
+            if (staffAry[i].staffVo.ID == staffId)
+            {
+                return staffAry[i];
+            }
+        }
+        return null;
     }
 
     //buildId=-1全部；选择员工时(selList)排除其他位置的员工，掉落位置只要宝藏员工
     public List<G_StaffVo> getStaffVoAry(int buildId, List<int> selList = null, bool isDiaoluo = false)
     {
-        Predicate<G_StaffVo> isBelong = vo => vo.staffVo.belong[0] == "0" || Array.IndexOf(vo.staffVo.belong, buildId.ToString()) != -1;
-        if (selList == null)
+        List<G_StaffVo> ary = new List<G_StaffVo>();
+        for (int i = 0; i < staffAry.Count; i++)
         {
-            return staffAry.FindAll(vo => buildId == -1 || isBelong(vo));
+            StaffVo vo = staffAry[i].staffVo;
+            if (selList == null ? buildId == -1 || isBelong(vo, buildId)
+                : !selList.Contains(vo.ID) && (isDiaoluo ? vo.belong_drop == 1 : vo.belong_drop != 1 && isBelong(vo, buildId)))
+            {
+                ary.Add(staffAry[i]);
+            }
         }
-        return staffAry.FindAll(vo => !selList.Contains(vo.staffVo.ID) && (isDiaoluo ? vo.staffVo.belong_drop == 1 : vo.staffVo.belong_drop != 1 && isBelong(vo)));
+        return ary;
+    }
+
+    private bool isBelong(StaffVo vo, int buildId)
+    {
+        return vo.belong[0] == "0" || Array.IndexOf(vo.belong, buildId.ToString()) != -1;
     }
 
     public void addStaff(StaffVo staffVo, int skillNum)
@@ -93,22 +117,34 @@ public class GameManager
 
     public int getCustomerNum(int buildId)
     {
-        return customerAry.FindAll(vo => vo.buildId == buildId).Count;
+        int num = 0;
+        for (int i = 0; i < customerAry.Count; i++)
+        {
+            if (customerAry[i].buildId == buildId)
+            {
+                num++;
+            }
+        }
+        return num;
     }
 
-    //顾客进入建筑：商店占一个服务位并按到达顺序排队，战斗建筑占一个巡逻点，从左或右入口走向它
-    public bool enterBuild(long customerId, int buildId, int xqIndex)
+    //顾客进入建筑(调用前已确认有空位)：商店占一个服务位并按到达顺序排队，战斗建筑占一个巡逻点，从左或右入口走向它
+    public void enterBuild(long customerId, int buildId, int xqIndex)
     {
-        G_CustomerVo vo = customerAry.Find(c => c.customerId == customerId);
+        G_CustomerVo vo = null;
+        for (int i = 0; i < customerAry.Count; i++)
+        {
+            if (customerAry[i].customerId == customerId)
+            {
+                vo = customerAry[i];
+                break;
+            }
+        }
         G_BuildVo buildVo = getBuildVo(buildId);
         Point start;
         if (buildId >= GameType.battle_scene)
         {
             int index = Array.IndexOf(buildVo.guaiPosAry, 0L);
-            if (index == -1)
-            {
-                return false;
-            }
             buildVo.guaiPosAry[index] = customerId;
             vo.battleDirt = index % 2 == 0 ? "left" : "right";
             start = index % 2 == 0 ? battleLeftPos : battleRightPos;
@@ -120,22 +156,39 @@ public class GameManager
         }
         else
         {
+            List<CustomerPosVo> posAry = buildVo.customerPosVoAry;
             int place = 0;
+            for (int i = 0; i < posAry.Count; i++)
+            {
+                if (posAry[i].posIndex == place)
+                {
+                    place++;
+                    i = -1;//位置被占，从头再找下一个
+                }
+            }
             long youxianji = 0;
-            while (buildVo.customerPosVoAry.Exists(c => c.posIndex == place))
+            CustomerPosVo posVo = null;
+            CustomerPosVo freeVo = null;
+            for (int i = 0; i < posAry.Count; i++)
             {
-                place++;
+                youxianji = Math.Max(youxianji, posAry[i].youxianji + 1);
+                if (posVo == null && posAry[i].customerVo == vo)
+                {
+                    posVo = posAry[i];
+                }
+                if (freeVo == null && posAry[i].posIndex == -1)
+                {
+                    freeVo = posAry[i];
+                }
             }
-            if (place >= buildVo.customerSeatVo.customer_num)
+            if (posVo == null)
             {
-                return false;
+                posVo = freeVo;
             }
-            buildVo.customerPosVoAry.ForEach(c => youxianji = Math.Max(youxianji, c.youxianji + 1));
-            CustomerPosVo posVo = buildVo.customerPosVoAry.Find(c => c.customerVo == vo) ?? buildVo.customerPosVoAry.Find(c => c.posIndex == -1);
             if (posVo == null)
             {
                 posVo = new CustomerPosVo();
-                buildVo.customerPosVoAry.Add(posVo);
+                posAry.Add(posVo);
             }
             posVo.posIndex = place;
             posVo.customerVo = vo;
@@ -151,13 +204,36 @@ public class GameManager
         vo.xqIndex = xqIndex;
         vo.buildPos = new Point(start.x, start.y);
         vo.battleAngle = Mathf.Atan2(vo.targetPoint.y - start.y, vo.targetPoint.x - start.x);
-        return true;
     }
 
     //建筑里已生产好、没有顾客在打的怪物
     public G_MonsterVo getNoBattleMonsterVo(int buildId)
     {
-        return getBuildVo(buildId).monsterAry.Find(m => m.isCreateSucc && !customerAry.Exists(c => c.targetMonsterId == m.monsterId));
+        List<G_MonsterVo> monsterAry = getBuildVo(buildId).monsterAry;
+        for (int i = 0; i < monsterAry.Count; i++)
+        {
+            if (isNoBattle(monsterAry[i]))
+            {
+                return monsterAry[i];
+            }
+        }
+        return null;
+    }
+
+    public bool isNoBattle(G_MonsterVo monsterVo)
+    {
+        if (!monsterVo.isCreateSucc)
+        {
+            return false;
+        }
+        for (int i = 0; i < customerAry.Count; i++)
+        {
+            if (customerAry[i].targetMonsterId == monsterVo.monsterId)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     //标记的物品卖完后，由同一员工技能重新生产（扣生产费用）
@@ -189,7 +265,16 @@ public class GameManager
         {
             return null;
         }
-        G_SkillVo skillVo = getStaffVo(staffId).skillAry.Find(s => s.skillVo.ID == skillId);
+        G_SkillVo skillVo = null;
+        List<G_SkillVo> skillAry = getStaffVo(staffId).skillAry;
+        for (int i = 0; i < skillAry.Count; i++)
+        {
+            if (skillAry[i].skillVo.ID == skillId)
+            {
+                skillVo = skillAry[i];
+                break;
+            }
+        }
         if (skillVo == null || parkVo.getGold() < skillVo.skillVo.use_cost)
         {
             return null;
@@ -294,12 +379,23 @@ public class GameManager
     {
         Customer_needVo needVo = Instance().configManager.getNeedVo(xqType);
         XQVo[] ary = customerVo.xqVoAry;
-        if (needVo == null || Array.Exists(ary, xq => xq != null && xq.type == xqType))
+        for (int i = 0; i < ary.Length; i++)
         {
-            return false;
+            if (ary[i] != null && ary[i].type == xqType)
+            {
+                return false;
+            }
         }
         ItemVo itemVo = ConfigManager.getItemVo(customerVo, needVo);
-        int index = Array.FindIndex(ary, Math.Min(customerVo.xqIndex + 1, ary.Length), xq => xq == null);
+        int index = -1;
+        for (int i = customerVo.xqIndex + 1; i < ary.Length; i++)
+        {
+            if (ary[i] == null)
+            {
+                index = i;
+                break;
+            }
+        }
         if (index == -1)
         {
             index = Array.IndexOf(ary, null);
@@ -311,7 +407,7 @@ public class GameManager
         XQVo vo = new XQVo();
         vo.type = xqType;
         vo.icon = typeToIcon[xqType];
-        vo.jzId = (string[])needVo.need_building.Clone();
+        vo.jzId = needVo.need_building;
         vo.num = 1;
         vo.targetId = itemVo.ID;
         ary[index] = vo;
