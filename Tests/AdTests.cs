@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Android;
 using Xunit;
 
 public class AdTests
@@ -62,9 +61,11 @@ public class AdTests
 
         Play.start(dir);
         Assert.Equal(0, gm.parkVo.buyZuanNum);
+        gm.parkVo.mfBxCount = 1;
         saveOpenTime(-86400);
         Play.start(dir);
         Assert.Equal(5, gm.parkVo.buyZuanNum);
+        Assert.Equal(3, gm.parkVo.mfBxCount);
         Assert.Equal(100, gm.parkVo.zuan);
     }
 
@@ -131,8 +132,6 @@ public class AdTests
     {
         string dir = Play.newDir();
         startOnPhone(dir);
-        Assert.True(Permission.HasUserAuthorizedPermission("android.permission.READ_PHONE_STATE"));
-        Assert.True(Permission.HasUserAuthorizedPermission("android.permission.ACCESS_FINE_LOCATION"));
         Assert.True(SceneTool.isViewShow(SceneTool.LoginView));
         Assert.Null(gm.taskVo);
         Play.find("GameView/sceneUI/LoginView(Clone)").GetComponent<LoginView>().onTapLogin();

@@ -38,9 +38,9 @@ public class BuildingTests
         return gm.getBuildVo(1);
     }
 
-    static void place(int staffId)
+    static void place(int staffId, string item = "staffCtn/YGListItem1")
     {
-        Play.click(shop + "staffCtn/YGListItem1/img_head");
+        Play.click(shop + item + "/img_head");
         for (int i = 1; i <= 12; i++)
         {
             HeadItem head = Engine.Find(sel + "headCtn/img_head" + i).GetComponent<HeadItem>();
@@ -262,17 +262,51 @@ public class BuildingTests
         Play.click(shop + "infoCtn/img_xh");
         Assert.True(toast(PromptCont.bj_not));
 
-        //卖完：如 GameView 卖完时一样移除后重新排队
-        long gold = gm.parkVo.getGold();
+        //顾客买光标记的货物：同一员工重新生产一份，带着标记
+        Play.click(shop + "btn_close");
         G_ItemVo marked = buildVo.itemAry[0];
         G_ItemVo plain = buildVo.itemAry[1];
-        buildVo.itemAry.Clear();
-        gm.createBj(buildVo, plain);
-        gm.createBj(buildVo, marked);
-        Assert.Single(buildVo.itemAry);
-        Assert.Equal(1, buildVo.itemAry[0].bj);
-        Assert.False(buildVo.itemAry[0].isCreateSucc);
-        Assert.Equal(gold - 5, gm.parkVo.getGold());
+        int price = marked.getSaleGold(1, buildVo.buildingVo.build_cost) * marked.num;
+        long gold = gm.parkVo.getGold();
+        CustomerTests.arrive(2, marked.itemVo.ID, marked.num, 300);
+        Engine.Tick(30);
+        Assert.Equal(2, buildVo.itemAry.Count);
+        Assert.Same(plain, buildVo.itemAry[0]);
+        Assert.Equal(1, buildVo.itemAry[1].bj);
+        Assert.Equal(gold + price - 5, gm.parkVo.getGold());
+    }
+
+    [Fact]
+    public void aGoodOnTheShelfShowsItsInfoAndIsRemoved()
+    {
+        GameManager gm = begin(Play.newDir(), 1000);
+        G_BuildVo buildVo = openShop(gm, 10101);
+        create(1);
+        Engine.Tick(5);
+        Play.click(shop + "shelfCtn/ShopItem0");
+        Play.click(shop + "infoCtn/img_info");
+        Assert.Contains(buildVo.itemAry[0].itemVo.item_name + "(等级 1)", Play.text("GameView/tips/Text"));
+        Play.click(shop + "shelfCtn/ShopItem0");
+        Play.click(shop + "infoCtn/img_del");
+        Assert.Empty(buildVo.itemAry);
+        Assert.DoesNotContain("x2", Engine.Show(shop + "shelfCtn"));
+    }
+
+    [Fact]
+    public void lootIsBuriedInTheLootTabAndRemovedFromItsSlot()
+    {
+        GameManager gm = begin(Play.newDir(), 1000);
+        G_BuildVo buildVo = gm.getBuildVo(9);
+        Play.click("GameView/mainCtn/buildCtn/Build9");
+        Play.click(shop + "btn_diao");
+        place(20001, "diaoluoCtn/YGListItem");
+        Assert.Equal(20001, buildVo.dlStaffId);
+        Play.click(shop + "diaoluoCtn/YGListItem/GameObject/CreateItem1");
+        Assert.Single(buildVo.dlAry);
+        Assert.True(gm.parkVo.getGold() < 1000);
+        Play.click(shop + "diaoluoCtn/Image/dlListCtn/CreateItem1");
+        Play.click(shop + "infoCtn/img_del");
+        Assert.Empty(buildVo.dlAry);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -13,18 +14,24 @@ public class ChestTests
     static List<string> tapThrough()
     {
         List<string> tiles = new List<string>();
-        Transform panel = Play.find(chestView + "/Canvas/Panel").transform;
         Play.click(chestView + "/Canvas/Panel");
         for (int i = 0; i < 10 && Engine.Find(chestView).activeInHierarchy; i++)
         {
             Engine.Tick(1);
-            Transform tile = panel.GetChild(panel.childCount - 1);
-            if (tile.gameObject.activeSelf)
+            string[] shown = Engine.Show(chestView + "/Canvas/Panel").Split("gameObj(Clone)");
+            Match tile = Regex.Match(shown[shown.Length - 1], "txt_name \"(.*)\"[\\s\\S]*?txt_num \"(.*)\"");
+            if (shown.Length > 1 && tile.Success)
             {
-                tiles.Add(tile.Find("txt_name").GetComponent<UnityEngine.UI.Text>().text + tile.Find("txt_num").GetComponent<UnityEngine.UI.Text>().text);
+                tiles.Add(tile.Groups[1].Value + tile.Groups[2].Value);
             }
-            Engine.Click(tile.gameObject);
-            Engine.Frame();
+            if (shown.Length > 1)
+            {
+                Play.click(chestView + "/Canvas/Panel/gameObj(Clone)");
+            }
+            else
+            {
+                Play.click(chestView + "/Canvas/Panel");
+            }
             Assert.False(Engine.Find("GameView/ygInfoDialog").activeSelf);
         }
         Assert.False(Engine.Find(chestView).activeInHierarchy);

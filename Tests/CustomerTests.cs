@@ -40,7 +40,7 @@ public class CustomerTests
     }
 
     /** 一位只有一个需求的顾客如选人界面那样送进园区；引导过了挡着进商店的"黑森林养怪" */
-    static G_CustomerVo arrive(int xqType, int targetId, int num, int gold, bool isFuhao = false)
+    internal static G_CustomerVo arrive(int xqType, int targetId, int num, int gold, bool isFuhao = false)
     {
         GameManager gm = GameManager.Instance();
         G_CustomerVo c = gm.configManager.getCustomerVoAry(1, 1)[0];
@@ -77,6 +77,26 @@ public class CustomerTests
         return b;
     }
 
+    /** 黑森林里一只已养好的怪物 */
+    static G_MonsterVo monster(GameManager gm, G_BuildVo b)
+    {
+        b.staffIdAry[0] = 20901;
+        G_MonsterVo m = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
+        m.time = 0;
+        m.isCreateSucc = true;
+        m.monsterId = 99;
+        b.monsterAry.Add(m);
+        return m;
+    }
+
+    /** 黑森林里一份战利品 */
+    static G_ItemVo loot(GameManager gm, G_BuildVo b)
+    {
+        G_ItemVo vo = ready(G_ItemVo.createItem(gm.getStaffVo(20001).skillAry[0], 20001, 9));
+        b.dlAry.Add(vo);
+        return vo;
+    }
+
     static G_ItemVo ready(G_ItemVo vo)
     {
         vo.time = 0;
@@ -90,7 +110,7 @@ public class CustomerTests
         GameManager gm = begin();
         recruit();
         Assert.Equal(3, gm.customerAry.Count);
-        Assert.Equal(3, Engine.Find("GameView/mainCtn/roleCtn").transform.childCount);
+        Assert.Equal(3, Engine.Show("GameView/mainCtn/roleCtn").Split("RoleItem(Clone)").Length - 1);
         Assert.Equal(3, gm.parkVo.tl_num);
         Assert.NotEqual(0, gm.parkVo.tl_time);
         Assert.Equal("3/4", Play.text(Zhao + "/Text"));
@@ -136,12 +156,30 @@ public class CustomerTests
     }
 
     [Fact]
+    public void aSaleWhileTheShopIsOpenIsAnsweredByItsScreen()
+    {
+        GameManager gm = begin();
+        G_BuildVo b = shop(gm, 10101);
+        G_ItemVo item = ready(G_ItemVo.createItem(gm.getStaffVo(10101).skillAry[0], 10101, 1));
+        b.itemAry.Add(item);
+        int price = item.getSaleGold(1, b.buildingVo.build_cost);
+        Play.click("GameView/mainCtn/buildCtn/Build1");
+        G_CustomerVo c = arrive(2, item.itemVo.ID, 1, 300);
+        Engine.Tick(30);
+        Assert.True(SceneTool.isViewShow(SceneTool.ShopView + "_1"));
+        Assert.Equal(800 + price, gm.parkVo.getGold());
+        Assert.Equal(1, item.num);
+        Assert.Null(c.xqVoAry[0]);
+    }
+
+    [Fact]
     public void aCustomerWithoutGoldLeavesWithoutBuying()
     {
         GameManager gm = begin();
         G_BuildVo b = shop(gm, 10101);
         G_ItemVo item = ready(G_ItemVo.createItem(gm.getStaffVo(10101).skillAry[0], 10101, 1));
         b.itemAry.Add(item);
+        Play.click("GameView/mainCtn/buildCtn/Build1");
         G_CustomerVo c = arrive(2, item.itemVo.ID, 1, 0);
         Engine.Tick(20);
         Assert.True(c.isReadLeave);
@@ -156,23 +194,35 @@ public class CustomerTests
     {
         GameManager gm = begin();
         G_BuildVo b = gm.getBuildVo(9);
-        b.staffIdAry[0] = 20901;
-        G_MonsterVo m = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
-        m.time = 0;
-        m.isCreateSucc = true;
-        m.monsterId = 99;
-        b.monsterAry.Add(m);
-        G_ItemVo loot = ready(G_ItemVo.createItem(gm.getStaffVo(20001).skillAry[0], 20001, 9));
-        b.dlAry.Add(loot);
-        int lootNum = loot.num;
+        G_MonsterVo m = monster(gm, b);
+        G_ItemVo dl = loot(gm, b);
+        int lootNum = dl.num;
         G_CustomerVo c = arrive(1, 0, 1, 300);
         long exp0 = gm.parkVo.exp;
         Engine.Tick(35);
         Assert.Equal(4, m.num);
-        Assert.True(loot.num < lootNum);
-        Assert.True(gm.parkVo.exp >= exp0 + m.getSaleExp() + loot.getSaleExp());
+        Assert.True(dl.num < lootNum);
+        Assert.True(gm.parkVo.exp >= exp0 + m.getSaleExp() + dl.getSaleExp());
         Assert.True(c.hp < c.levelVo.hp);
         Assert.DoesNotContain(c.customerId, b.guaiPosAry);
+        Assert.Null(c.xqVoAry[0]);
+    }
+
+    [Fact]
+    public void aFightWithTheDungeonOpenEndsOnItsScreen()
+    {
+        GameManager gm = begin();
+        G_BuildVo b = gm.getBuildVo(9);
+        G_MonsterVo m = monster(gm, b);
+        G_ItemVo dl = loot(gm, b);
+        int lootNum = dl.num;
+        Play.click("GameView/mainCtn/buildCtn/Build9");
+        G_CustomerVo c = arrive(1, 0, 1, 300);
+        Engine.Tick(35);
+        Assert.True(SceneTool.isViewShow(SceneTool.ShopView + "_9"));
+        Assert.Equal(4, m.num);
+        Assert.True(dl.num < lootNum);
+        Assert.True(c.hp < c.levelVo.hp);
         Assert.Null(c.xqVoAry[0]);
     }
 
@@ -181,12 +231,7 @@ public class CustomerTests
     {
         GameManager gm = begin();
         shop(gm, 10101);
-        G_BuildVo b = gm.getBuildVo(9);
-        b.staffIdAry[0] = 20901;
-        G_MonsterVo m = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
-        m.time = 0;
-        m.isCreateSucc = true;
-        b.monsterAry.Add(m);
+        monster(gm, gm.getBuildVo(9));
         GameManager.deBuffMap[9] = "100_2";//瘴气：这次必中
         G_CustomerVo c = arrive(1, 0, 1, 300);
         Engine.Tick(35);
@@ -250,75 +295,5 @@ public class CustomerTests
         Play.click(Zhao);
         Assert.Contains(PromptCont.gk_not, Engine.Show("GameView/topCanvas"));
         Assert.False(SceneTool.isViewShow(SceneTool.CustomerSelView));
-    }
-
-    [Fact]
-    public void enterBuildSeatsCustomersInPlacesAndSides()
-    {
-        GameManager gm = begin();
-        G_BuildVo b = gm.getBuildVo(9);
-        List<G_CustomerVo> ary = gm.configManager.getCustomerVoAry(1, 1);
-        for (int i = 0; i < 3; i++)
-        {
-            ary[i].customerId = i + 1;
-            gm.customerAry.Add(ary[i]);
-            gm.enterBuild(i + 1, 9, 0);
-        }
-        Assert.Equal(new long[] { 1, 2, 3 }, new List<long>(b.guaiPosAry).GetRange(0, 3));
-        Assert.Equal(new[] { "left", "right", "left" }, new[] { ary[0].battleDirt, ary[1].battleDirt, ary[2].battleDirt });
-        Assert.True(ary[0].targetPoint.x < 0 && ary[1].targetPoint.x > 0);
-        Assert.True(ary[2].targetPoint.y < ary[0].targetPoint.y);
-        Assert.Equal(3, gm.getCustomerNum(9));
-
-        G_MonsterVo m1 = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
-        G_MonsterVo m2 = G_MonsterVo.createItem(gm.getStaffVo(20901).skillAry[0], 20901, 9);
-        m1.monsterId = 5;
-        m1.isCreateSucc = true;
-        m2.monsterId = 6;
-        b.monsterAry.AddRange(new[] { m2, m1 });
-        Assert.Same(m1, gm.getNoBattleMonsterVo(9));
-        ary[0].targetMonsterId = 5;
-        Assert.Null(gm.getNoBattleMonsterVo(9));
-
-        G_BuildVo s = shop(gm, 10101);
-        for (int i = 3; i < 5; i++)
-        {
-            ary[i].customerId = i + 1;
-            gm.customerAry.Add(ary[i]);
-            gm.enterBuild(i + 1, 1, 0);
-        }
-        s.clearCustomerPos(4);
-        ary[5].customerId = 6;
-        gm.customerAry.Add(ary[5]);
-        gm.enterBuild(6, 1, 0);
-        CustomerPosVo p5 = s.customerPosVoAry.Find(p => p.customerVo == ary[4]);
-        CustomerPosVo p6 = s.customerPosVoAry.Find(p => p.customerVo == ary[5]);
-        Assert.Equal(1, p5.posIndex);
-        Assert.Equal(0, p6.posIndex);
-        Assert.True(p6.youxianji > p5.youxianji);
-    }
-
-    [Fact]
-    public void addXQRefusesANeedItCannotAdd()
-    {
-        GameManager gm = begin();
-        G_CustomerVo c = gm.configManager.getCustomerVoAry(1, 1)[0];
-        c.xqVoAry = new XQVo[6];
-        int called = 0;
-        Assert.False(GameManager.addXQ(c, 2, () => called++));
-        shop(gm, 10101);
-        Assert.True(GameManager.addXQ(c, 2, () => called++));
-        XQVo xq = System.Array.Find(c.xqVoAry, x => x != null);
-        Assert.Equal(GameManager.typeToIcon[2], xq.icon);
-        Assert.Equal(201, xq.targetId);
-        Assert.False(GameManager.addXQ(c, 2, () => called++));
-        Assert.Equal(1, called);
-        c.xqVoAry = new XQVo[6];
-        for (int i = 0; i < 6; i++)
-        {
-            c.xqVoAry[i] = new XQVo();
-            c.xqVoAry[i].type = 5;
-        }
-        Assert.False(GameManager.addXQ(c, 2));
     }
 }

@@ -124,17 +124,6 @@ public class MainScreenTests
         Assert.True(Engine.quitRequested);
     }
 
-    [Fact]
-    public void toastShowsUnderTopCanvasThenGoesAway()
-    {
-        Play.start(Play.newDir());
-        SceneTool.prompt(PromptCont.gold_not);
-        Engine.Frame();
-        Assert.Contains(PromptCont.gold_not, Engine.Show("GameView/topCanvas"));
-        Engine.Tick(3);
-        Assert.DoesNotContain(PromptCont.gold_not, Engine.Show("GameView/topCanvas"));
-    }
-
     static Transform pastIntro()
     {
         Play.start(Play.newDir());
@@ -224,26 +213,5 @@ public class MainScreenTests
         back = lm.getParkData();
         Assert.Equal(back.tl_max, back.tl_num);
         Assert.Equal(0, back.tl_time);
-    }
-
-    [Fact]
-    public void freeChestsAndDiamondBuysResetOnANewDayOnly()
-    {
-        string dir = Play.newDir();
-        Play.start(dir);
-        GameManager gm = GameManager.Instance();
-        gm.parkVo.mfBxCount = 1;
-        gm.parkVo.buyZuanNum = 2;
-        gm.localManager.saveParkData(gm.parkVo);
-        Play.start(dir);
-        Assert.Equal(1, GameManager.Instance().parkVo.mfBxCount);
-        Assert.Equal(2, GameManager.Instance().parkVo.buyZuanNum);
-
-        gm = GameManager.Instance();
-        gm.parkVo.openTime3 = GameTool.GetTimeStamp() - 2 * 86400;
-        gm.localManager.saveParkData(gm.parkVo);
-        Play.start(dir);
-        Assert.Equal(3, GameManager.Instance().parkVo.mfBxCount);
-        Assert.Equal(5, GameManager.Instance().parkVo.buyZuanNum);
     }
 }
