@@ -113,6 +113,7 @@ public class ChestTests
     {
         startAt(4);
         GameObject shui = Play.find("GameView/shuixiang");
+        float y = shui.transform.localPosition.y;
         Engine.Tick(1.1f);
         Assert.Equal("救命", Play.text("GameView/shuixiang/txt_time"));
         long gold = 0;
@@ -153,6 +154,7 @@ public class ChestTests
         Engine.Pause(false);
         Assert.Equal(3, gm.parkVo.mfBxCount);
         Assert.True(shui.activeSelf);
+        Assert.Equal(y, shui.transform.localPosition.y);//上下浮动从水面重新开始
     }
 
     [Fact]

@@ -145,14 +145,22 @@ public class CustomerTests
         G_ItemVo item = ready(G_ItemVo.createItem(gm.getStaffVo(10101).skillAry[0], 10101, 1));
         item.num = 40;
         b.itemAry.Add(item);
-        int gold = item.getSaleGold(1, b.buildingVo.build_cost) * 40;
-        int exp = item.getSaleExp() * 40;
+        b.itemAry.Add(ready(G_ItemVo.createItem(gm.getStaffVo(10101).skillAry[0], 10101, 1)));
+        int gold = item.getSaleGold(1, b.buildingVo.build_cost) * 42;
+        int exp = item.getSaleExp() * 42;
+        G_TaskCondVo earn = MenuTests.ranTask(103);//赚取金币：每堆只算它自己的金币
+        gm.taskVo.accept = 1;
+        gm.taskVo.hard = 1000;
         arrive(2, item.itemVo.ID, 1, 100000, true);
         long exp0 = gm.parkVo.exp;
+        arrive(2, item.itemVo.ID, 1, 100000, true);//第二位富豪同时在园里，出店后各走各的
         Engine.Tick(30);
         Assert.Empty(b.itemAry);
         Assert.Equal(800 + gold, gm.parkVo.getGold());
         Assert.Equal(exp0 + exp, gm.parkVo.exp);
+        Assert.Equal(gold, earn.num);
+        Engine.Tick(10);
+        Assert.Empty(gm.customerAry);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public class MenuTests
     const string duihua = "GameView/topCanvas/duihua";
 
     // 当前任务换成只有一个条件的随机任务（条件的目标由 createTask 抽取）
-    static G_TaskCondVo ranTask(int condId, int isTime = 0)
+    internal static G_TaskCondVo ranTask(int condId, int isTime = 0)
     {
         GameManager gm = GameManager.Instance();
         G_TaskVo t = new G_TaskVo();

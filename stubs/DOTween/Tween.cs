@@ -26,6 +26,7 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal double elapsed;
         internal bool started;
+        internal bool paused;
         internal readonly int bornFrame = Engine.frameCount;
     }
 
@@ -50,6 +51,11 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false)
         {
             return TweenManager.kill(target, complete);
+        }
+
+        public static int DORewind(this Component target)
+        {
+            return TweenManager.rewind(target);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
@@ -130,7 +136,7 @@ namespace DG.Tweening.Core
         {
             foreach (Tweener t in tweens.ToArray())
             {
-                if (t.bornFrame >= Engine.frameCount || !tweens.Contains(t))
+                if (t.bornFrame >= Engine.frameCount || !tweens.Contains(t) || t.paused)
                 {
                     continue;
                 }
@@ -180,6 +186,26 @@ namespace DG.Tweening.Core
                         }
                         complete(t);
                     }
+                }
+            }
+            return count;
+        }
+
+        // 回到起点并停住
+        internal static int rewind(Component target)
+        {
+            int count = 0;
+            foreach (Tweener t in tweens)
+            {
+                if (t.target == target || t.target == target.transform)
+                {
+                    if (t.started)
+                    {
+                        t.apply(0f);
+                    }
+                    t.elapsed = 0;
+                    t.paused = true;
+                    count++;
                 }
             }
             return count;

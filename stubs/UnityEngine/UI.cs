@@ -110,6 +110,7 @@ namespace UnityEngine.UI
     public class Dropdown : MonoBehaviour
     {
         public List<OptionData> options = new List<OptionData>();
+        public int value;
 
         public class OptionData
         {

@@ -159,6 +159,7 @@ public class StaffCtn : MonoBehaviour
             dorprodownAry.Add(optionData);
         }
         dropdown.options = dorprodownAry;
+        dropdown.value = 0;
         updateData(gameManager);
 
 

@@ -126,6 +126,10 @@ public class DiaoluoCtn : MonoBehaviour
         {
             btn_add.gameObject.SetActive(false);
         }
+        else
+        {
+            btn_add.gameObject.SetActive(true);
+        }
         for (int i = 0; i < buildVo.spoilsVo.spoils_num; i++)
         {
             createItemAry[i].gameObject.SetActive(true);

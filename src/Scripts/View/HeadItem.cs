@@ -82,7 +82,7 @@ public class HeadItem : MonoBehaviour
         this.gVo = vo;
         if (gVo.staffVo == null)
         {
-            res.gameObject.SetActive(true);
+            res.gameObject.SetActive(true); img_lv.gameObject.SetActive(false); img_q.gameObject.SetActive(false);
             res.sprite = Resources.Load<Sprite>("img/staff/defaultStaff");
         }
         else
@@ -96,7 +96,7 @@ public class HeadItem : MonoBehaviour
 
     public bool compare(int staffId)
     {
-        if (staffId == 0 || gVo == null)
+        if (staffId == 0 || gVo == null || gVo.staffVo == null)
         {
             return false;
         }

@@ -14,6 +14,7 @@ public class EffectTool
 
     public static void ppMoveY(Transform tran, float y, float duration)
     {
+        tran.DORewind();
         tran.DOKill();
         tran.DOLocalMoveY(tran.localPosition.y + y, duration).SetLoops(-1, LoopType.Yoyo);
     }

@@ -23,6 +23,11 @@ public class BaseDialog : MonoBehaviour
         }
     }
 
+    protected virtual void OnDestroy()
+    {
+        dialogAry.Remove(this);
+    }
+
     public void show(ParamVo vo = null)
     {
         if (vo != null)

@@ -203,6 +203,10 @@ public class ConfigManager
             }
         }
 
+        if (ary.Count == 0 && delId != 0)
+        {
+            return getRanTaskVo(lv);
+        }
         var idx = Random.Range(0, ary.Count);
         return ary[idx].clone();
     }

@@ -59,7 +59,7 @@ public class G_CustomerVo {
     public void clearData()
     {
         buyTime = 0;
-        outTotalTime = 0;
+        outTime = 0;
         xqIndex = 0;
     }
 
@@ -86,6 +86,7 @@ public class G_CustomerVo {
         customerVo.id = this.customerVo.ID;
         customerVo.gold = gold;
         customerVo.hp = hp;
+        customerVo.lv = levelVo.level;
         customerVo.xqVoAry = xqVoAry;
 
         for (int i = 0; i < itemAry.Count; i++)

@@ -346,6 +346,10 @@ public class TaskTool
                 }
             }
         }
+        if (GameManager.Instance().taskVo != taskVo)
+        {
+            return;
+        }
         bool isAllFinished = true;
         for (int i = 0; i < taskVo.taskCondVoAry.Count; i++)
         {

@@ -117,6 +117,10 @@ public class RoleItem : MonoBehaviour
                 ItemVo itemVo = GameManager.Instance().configManager.getItemVo(xqVo.targetId);
                 xq.sprite = Resources.Load<Sprite>("img/shop/item/" + itemVo.item_icon);
             }
+            if (xqtor != null)
+            {
+                StopCoroutine(xqtor);
+            }
             if (second != 0)
             {
                 xqtor = TimerDelay.DelayToInvoke(() =>
@@ -142,6 +146,10 @@ public class RoleItem : MonoBehaviour
             xqBg.sprite = Resources.Load<Sprite>("img/main/xq1");
         }
         xq.sprite = Resources.Load<Sprite>("img/main/xqlian_" + xqState);
+        if (xqtor != null)
+        {
+            StopCoroutine(xqtor);
+        }
         if (second != 0)
         {
             xqtor = TimerDelay.DelayToInvoke(() =>
@@ -561,6 +569,11 @@ public class RoleItem : MonoBehaviour
                             break;
                         }
                     }
+                    if (ran >= proSum)
+                    {
+                        customerVo.xqIndex++;
+                        moveTargetpos(isInit);
+                    }
                 } else
                 {
                     buildId = int.Parse(xqVo.jzId[0]);
@@ -585,7 +598,7 @@ public class RoleItem : MonoBehaviour
                     } else
                     {
                         customerVo.xqIndex++;
-                        moveTargetpos();
+                        moveTargetpos(isInit);
                     }
                 }
             } else

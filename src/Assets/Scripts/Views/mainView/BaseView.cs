@@ -885,7 +885,7 @@ public class GameView : BaseScene
                             G_MonsterVo monsterVo = buildVo.getMonsterVo(guestVo.targetMonsterId);
                             if (monsterVo == null)
                             {
-                                return;
+                                continue;
                             }
                             if (!guestVo.isAttack)
                             {
@@ -1308,7 +1308,7 @@ public class GameView : BaseScene
                 //删除物品
                 buildVo.itemAry.RemoveAt(i);
                 gameManager.createBj(buildVo, itemVo);
-                TaskTool.dobuyTask(-1, -1, itemVo.itemVo.ID, itemVo.itemVo.bind_need_id, itemVo.num, allGold, buildVo.buildingVo.ID);
+                TaskTool.dobuyTask(-1, -1, itemVo.itemVo.ID, itemVo.itemVo.bind_need_id, itemVo.num, itemVo.getSaleGold(buildVo.buildingVo.ID, buildVo.buildingVo.build_cost) * itemVo.num, buildVo.buildingVo.ID);
             }
             parkVo.addGold(allGold);
             parkVo.exp += uAllExp;
@@ -2202,7 +2202,7 @@ public class GameView : BaseScene
                                     {
                                         for (int j = 0; j < roleAry.Count; j++)
                                         {
-                                            if (roleAry[j].getCustomerVo().customerVo.ID == guestVo.customerVo.ID)
+                                            if (roleAry[j].getCustomerVo().customerId == guestVo.customerId)
                                             {
                                                 if (!SceneTool.isViewShow())
                                                 {

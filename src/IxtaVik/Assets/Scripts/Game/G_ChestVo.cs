@@ -6,7 +6,7 @@ public class G_ChestVo {
 
     public SaveChestVo getChestVo()
     {
-        return new SaveChestVo() {id = chestVo.ID, time = time, state = state };
+        return new SaveChestVo() {id = chestVo.ID, time = time, state = state, waitState = waitState };
     }
 
     public static G_ChestVo parse(SaveChestVo vo)
@@ -15,6 +15,7 @@ public class G_ChestVo {
         G_ChestVo chestVo = new G_ChestVo();
         chestVo.chestVo = config.getChestVoById(vo.id);
         chestVo.state = vo.state;
+        chestVo.waitState = vo.waitState;
         if (vo.state == 1)
         {
             chestVo.time = chestVo.chestVo.unlock_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
@@ -31,11 +32,11 @@ public class G_ChestVo {
 
         if (vo.waitState == 1)
         {
-            chestVo.waitState = chestVo.chestVo.free_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
+            chestVo.time = chestVo.chestVo.free_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
             if (chestVo.time <= 0)
             {
-                vo.waitState = 2;
-                vo.time = 0;
+                chestVo.waitState = 2;
+                chestVo.time = 0;
             }
             else
             {
