@@ -121,7 +121,7 @@ public class BaseListItem : MonoBehaviour
             {
                 int needGold = GameManager.getRealGold(gVo.customerSeatVo.cost,gVo.buildingVo.build_cost);
                 int exp = GameManager.getRealExp(gVo.customerSeatVo.exp,gVo.buildingVo.build_cost);
-                if (gVo.buildingVo.ID == 2)
+                if (gVo.buildingVo.ID == (int)BuildType.build_2)
                 {
                     if(gVo.customerSeatVo.customer_seat_lv == 1)
                     {
@@ -144,7 +144,7 @@ public class BaseListItem : MonoBehaviour
                     EventBus.Instance().post(new BaseEvent(GameEvent.Update_base));
                     BaseEventVo vo = new BaseEventVo(gVo.buildingVo.ID);
                     EventBus.Instance().post(new BaseEvent(GameEvent.Customseat_up, vo));
-                    if (gVo.buildingVo.ID == 2)
+                    if (gVo.buildingVo.ID == (int)BuildType.build_2)
                     {
                         TaskTool.doYdTask(15);
                     }
@@ -160,7 +160,7 @@ public class BaseListItem : MonoBehaviour
                 int needGold = GameManager.getRealGold(gVo.huojiaVo.cost,gVo.buildingVo.build_cost);
                 int exp = GameManager.getRealExp(gVo.huojiaVo.exp,gVo.buildingVo.build_cost);
 
-                if (gVo.buildingVo.ID == 2)
+                if (gVo.buildingVo.ID == (int)BuildType.build_2)
                 {
                     if (gVo.huojiaVo.shelves_lv == 1)
                     {
@@ -183,7 +183,7 @@ public class BaseListItem : MonoBehaviour
                     EventBus.Instance().post(new BaseEvent(GameEvent.Update_base));
                     BaseEventVo vo = new BaseEventVo(gVo.buildingVo.ID);
                     EventBus.Instance().post(new BaseEvent(GameEvent.Huojia_up, vo));
-                    if (gVo.buildingVo.ID == 2)
+                    if (gVo.buildingVo.ID == (int)BuildType.build_2)
                     {
                         TaskTool.doYdTask(16);
                     }
@@ -321,7 +321,7 @@ public class BaseListItem : MonoBehaviour
 
                 lvCtn.Find("txt_next").GetComponent<Text>().text = "下一级：可容纳" + nextvo.customer_num + "人";
 
-                if (vo.buildingVo.ID == 2 && vo.customerSeatVo.customer_seat_lv == 1)
+                if (vo.buildingVo.ID == (int)BuildType.build_2 && vo.customerSeatVo.customer_seat_lv == 1)
                 {
                     btn_up.Find("Text").GetComponent<Text>().text = "0";
                     shengwtran.Find("Text").GetComponent<Text>().text = "0";
@@ -380,7 +380,7 @@ public class BaseListItem : MonoBehaviour
                 }
 
 
-                if (vo.buildingVo.ID == 2 && vo.huojiaVo.shelves_lv == 1)
+                if (vo.buildingVo.ID == (int)BuildType.build_2 && vo.huojiaVo.shelves_lv == 1)
                 {
                     btn_up.Find("Text").GetComponent<Text>().text = "0";
                     shengwtran.Find("Text").GetComponent<Text>().text = "0";

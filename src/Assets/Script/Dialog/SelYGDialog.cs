@@ -64,21 +64,21 @@ public class SelYGDialog : BaseDialog
                     {
                         buildVo.dlStaffId = staffVoAry[selIndex].staffVo.ID;
 
-                        if (buildVo.buildingVo.ID == 9)
+                        if (buildVo.buildingVo.ID == (int)BuildType.build_9)
                             TaskTool.doYdTask(9, 0);
                     }
                     else
                     {
                         buildVo.staffIdAry[index] = staffVoAry[selIndex].staffVo.ID;
-                        if (buildVo.buildingVo.ID == 9)
+                        if (buildVo.buildingVo.ID == (int)BuildType.build_9)
                             TaskTool.doYdTask(2, 0);
 
-                        if (buildVo.buildingVo.ID == 1)
+                        if (buildVo.buildingVo.ID == (int)BuildType.build_1)
                             TaskTool.doYdTask(6, 0);
 
-                        if (buildVo.buildingVo.ID == 2)
+                        if (buildVo.buildingVo.ID == (int)BuildType.build_2)
                             TaskTool.doYdTask(13, 0);
-                        else if (buildVo.buildingVo.ID == 3)
+                        else if (buildVo.buildingVo.ID == (int)BuildType.build_3)
                             TaskTool.doYdTask(23, 0);
                     }
                     localManager.saveBuildData(gameManager.buildAry);

@@ -490,11 +490,11 @@ public class TaskTool
                 {
                     if (pageName == "mainView")
                     {
-                        EventBus.Instance().post(new BaseEvent(GameEvent.Show_Build_YD, new BaseEventVo(9)));
+                        EventBus.Instance().post(new BaseEvent(GameEvent.Show_Build_YD, new BaseEventVo((int)BuildType.build_9)));
                         return;
                     }
                     else
-                    if (pageName == "shopView" && g_BuildVo.buildingVo.ID == 9)
+                    if (pageName == "shopView" && g_BuildVo.buildingVo.ID == (int)BuildType.build_9)
                     {
                         if (tabName == "staff")
                         {
@@ -530,10 +530,10 @@ public class TaskTool
                 {
                     if (pageName == "mainView")
                     {
-                        EventBus.Instance().post(new BaseEvent(GameEvent.Show_Build_YD, new BaseEventVo(9)));
+                        EventBus.Instance().post(new BaseEvent(GameEvent.Show_Build_YD, new BaseEventVo((int)BuildType.build_9)));
                         return;
                     }
-                    else if (pageName == "shopView" && g_BuildVo.buildingVo.ID == 9)
+                    else if (pageName == "shopView" && g_BuildVo.buildingVo.ID == (int)BuildType.build_9)
                     {
                         if (tabName == "staff")
                         {
@@ -669,7 +669,7 @@ public class TaskTool
                     }
                     break;
                 }
-                if (condition_id == 10)
+                if (condition_id == YDTASK.Create_item)
                 {
                     if (pageName == "mainView")
                     {
@@ -923,7 +923,7 @@ public class TaskTool
                     }
                     break;
                 }
-                if (condition_id == 21)
+                if (condition_id == YDTASK.Create_item_3)
                 {
                     G_BuildVo g_BuildVo5 = GameManager.Instance().getBuildVo((int)BuildType.build_9);
                     if (g_BuildVo5.dlAry.Count < g_BuildVo5.spoilsVo.spoils_num)

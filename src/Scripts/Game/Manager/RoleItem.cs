@@ -504,7 +504,7 @@ public class RoleItem : MonoBehaviour
             XQVo xqVo = customerVo.xqVoAry[customerVo.xqIndex];
             if (xqVo != null)
             {
-                if (xqVo.type == 1)
+                if (xqVo.type == XQType.type_1)
                 {
                     if (customerVo.fl <= 0 || customerVo.hp <= 0)
                     {

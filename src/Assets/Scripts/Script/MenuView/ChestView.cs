@@ -117,7 +117,7 @@ public class ChestView : BaseScene
             if (Screen.height * 1f / Screen.width > 2f)
             {
                 itemAry[index].GetComponent<RectTransform>().DOLocalMove(
-              new Vector3(-280 + (index % 4) * 185, Screen.height * GameTool.viewScale / 2f - 250f - (index / 4) * 250 - 88), 0.2f).OnComplete(() =>
+              new Vector3(-280 + (index % 4) * 185, Screen.height * GameTool.viewScale / 2f - 250f - (index / 4) * 250 - GameTool.top), 0.2f).OnComplete(() =>
               {
                   flyComplete = true;
               });

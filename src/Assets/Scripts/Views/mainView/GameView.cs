@@ -167,9 +167,9 @@ public class GameView : BaseScene
                             gameManager.buildAry.Add(vo);
                             build.show();
                             localManager.saveBuildData(gameManager.buildAry);
-                            if (vo.buildingVo.ID == 1)
+                            if (vo.buildingVo.ID == (int)BuildType.build_1)
                                 TaskTool.doYdTask(5, 0, null);
-                            else if (vo.buildingVo.ID == 2)
+                            else if (vo.buildingVo.ID == (int)BuildType.build_2)
                                 TaskTool.doYdTask(12, 0, null);
                         }
                         else
@@ -1283,7 +1283,7 @@ public class GameView : BaseScene
         }
         if (gVo.fl <= 0)
         {
-            GameManager.addXQ(gVo, 3);
+            GameManager.addXQ(gVo, XQType.type_3);
         }
     }
 
