@@ -217,8 +217,7 @@ public class BaseListItem : MonoBehaviour
                 {
                     needExp = exp;
                 }
-                int needJin;
-                btn_up.Find("Text").GetComponent<Text>().text = (needJin = GameManager.getRealGold(gVo.levelVo.level_cost, gVo.buildingVo.build_cost)) + "";
+                btn_up.Find("Text").GetComponent<Text>().text = GameManager.getRealGold(gVo.levelVo.level_cost, gVo.buildingVo.build_cost) + "";
                 shengwtran.Find("Text").GetComponent<Text>().text = "+" + GameManager.getRealExp(gVo.levelVo.cost_exp,gVo.buildingVo.build_cost);
                 EventBus.Instance().post(new BaseEvent(GameEvent.Build_up, new BaseEventVo(gVo.buildingVo.ID)));
             }
@@ -288,8 +287,7 @@ public class BaseListItem : MonoBehaviour
             {
                 isUp = true;
 
-                int needCoin;
-                btn_up.Find("Text").GetComponent<Text>().text = (needCoin = GameManager.getRealGold(vo.levelVo.level_cost, vo.buildingVo.build_cost))
+                btn_up.Find("Text").GetComponent<Text>().text = GameManager.getRealGold(vo.levelVo.level_cost, vo.buildingVo.build_cost)
                     + "";
                 shengwtran.Find("Text").GetComponent<Text>().text = "+"+ GameManager.getRealExp(vo.levelVo.cost_exp,vo.buildingVo.build_cost);
             }
@@ -328,8 +326,7 @@ public class BaseListItem : MonoBehaviour
                 }
                 else
                 {
-                    int needJin;
-                    btn_up.Find("Text").GetComponent<Text>().text = (needJin = GameManager.getRealGold(vo.customerSeatVo.cost, vo.buildingVo.build_cost))
+                    btn_up.Find("Text").GetComponent<Text>().text = GameManager.getRealGold(vo.customerSeatVo.cost, vo.buildingVo.build_cost)
                         + "";
                     shengwtran.Find("Text").GetComponent<Text>().text = "+" + GameManager.getRealExp(vo.customerSeatVo.exp,vo.buildingVo.build_cost);
                 }
@@ -387,8 +384,7 @@ public class BaseListItem : MonoBehaviour
                 }
                 else
                 {
-                    int needJin;
-                    btn_up.Find("Text").GetComponent<Text>().text = (needJin = GameManager.getRealGold(vo.huojiaVo.cost,vo.buildingVo.build_cost))
+                    btn_up.Find("Text").GetComponent<Text>().text = GameManager.getRealGold(vo.huojiaVo.cost,vo.buildingVo.build_cost)
                         + "";
                     shengwtran.Find("Text").GetComponent<Text>().text = "+" + GameManager.getRealExp(vo.huojiaVo.exp,vo.buildingVo.build_cost);
                 }

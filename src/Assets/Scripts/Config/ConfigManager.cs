@@ -699,7 +699,7 @@ public class ConfigManager
 
     public long getLvNeedExp(int type, int lv)
     {
-        var exp = (long)0;
+        long exp = 0;
         if (type == GameType.type_playerlv)
         {
             for (var i = 0; i < playerLvVoAry.Count; i++)

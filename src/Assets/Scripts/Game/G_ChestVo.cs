@@ -18,7 +18,7 @@ public class G_ChestVo {
         chestVo.waitState = vo.waitState;
         if (vo.state == 1)
         {
-            chestVo.time = chestVo.chestVo.unlock_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
+            chestVo.time = chestVo.chestVo.unlock_timer * 60 - GameTool.GetTimeStamp() + vo.time;
             if (chestVo.time <= 0)
             {
                 chestVo.state = 2;
@@ -32,7 +32,7 @@ public class G_ChestVo {
 
         if (vo.waitState == 1)
         {
-            chestVo.time = chestVo.chestVo.free_timer * 60 - (int)GameTool.GetTimeStamp() + vo.time;
+            chestVo.time = chestVo.chestVo.free_timer * 60 - GameTool.GetTimeStamp() + vo.time;
             if (chestVo.time <= 0)
             {
                 chestVo.waitState = 2;

@@ -1725,7 +1725,7 @@ public class GameView : BaseScene
         {
             count += (int)Mathf.Ceil(str.Substring(start, end - start + 1).Length / 2.0f);
         }
-        float os = Mathf.Ceil((float)(count / 9.0f)) * 30 + 20;
+        float os = Mathf.Ceil(count / 9.0f) * 30 + 20;
         if (gameManager.taskVo.accept == 1 && gameManager.taskVo.taskVo.misson_type == 2
              && gameManager.taskVo.isTimeTask == 1)
         {
