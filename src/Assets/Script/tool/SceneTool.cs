@@ -126,10 +126,10 @@ public class SceneTool
         temp.cengIndex = 0;
         for (int a = 0; a < promptAry.Count; ++a)
         {
-            Prompt xxg = promptAry[a];
-            if (xxg.isUse && (temp.time - xxg.time) <= 10)
+            Prompt other = promptAry[a];
+            if (other.isUse && (temp.time - other.time) <= 10)
             {
-                temp.cengIndex = (xxg.cengIndex + 1) % 2;
+                temp.cengIndex = (other.cengIndex + 1) % 2;
                 break;
             }
         }

@@ -553,16 +553,16 @@ public class ConfigManager
 
     public int getStaffSkillQH(int q, int lv)
     {
-        var exp = 0;
+        var qh = 0;
         for (var i = 0; i < staffLvVoAry.Count; i++)
         {
             if (staffLvVoAry[i].level < lv && staffLvVoAry[i].staff_quality == q && staffLvVoAry[i].skill_reward != 0)
             {
-                exp += staffLvVoAry[i].skill_reward;
+                qh += staffLvVoAry[i].skill_reward;
             }
         }
 
-        return exp;
+        return qh;
     }
 
     public Staff_levelVo getStaffLvVo(int q, int lv)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/**状态界面：主界面持有它，界面内容不在这些脚本之中*/
+/**状态界面：由主界面持有*/
 public class StatusDialog : BaseDialog
 {
 }

@@ -714,18 +714,18 @@ public class GameView : BaseScene
         //隔300秒统计离线时间
         if (GameTool.GetTimeStamp() >= localManager.heartTime + 300)
         {
-            int city = (GameTool.GetTimeStamp() - localManager.heartTime) / 300;
-            city = city > 96 ? 96 : city;
+            int lixianNum = (GameTool.GetTimeStamp() - localManager.heartTime) / 300;
+            lixianNum = lixianNum > 96 ? 96 : lixianNum;
             float gold = 0;
             for (int i = 0; i < gameManager.buildAry.Count; i++)
             {
                 gold += gameManager.buildAry[i].buildingVo.build_cost / 1000.0f *
                 gameManager.buildAry[i].levelVo.build_level;
             }
-            int city2 = (int)(city * gold);
-            if (city2 > 0)
+            int lixianGold = (int)(lixianNum * gold);
+            if (lixianGold > 0)
             {
-                parkVo.addGold(city2);
+                parkVo.addGold(lixianGold);
                 localManager.saveParkData(parkVo);
             }
             localManager.saveTimeData();
@@ -733,7 +733,7 @@ public class GameView : BaseScene
             {
 
                 ParamVo paramVo = new ParamVo();
-                paramVo.paramInt = city2;
+                paramVo.paramInt = lixianGold;
                 lixianDialog.show(paramVo);
             }
         }

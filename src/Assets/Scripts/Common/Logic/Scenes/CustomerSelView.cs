@@ -100,16 +100,16 @@ public class CustomerSelView : BaseScene
                         for (int j = 0; j < allAry.Length; j++)
                         {
                             allAry[j].setFanSel(false);
-                            bool isware = false;
+                            bool isSel = false;
                             for (int z = 0; z < selAry.Count; z++)
                             {
 
                                 if (allAry[j] == selAry[z])
                                 {
-                                    isware = true;
+                                    isSel = true;
                                 }
                             }
-                            if (!isware)
+                            if (!isSel)
                             {
                                 if (nextIndex % 2 == 0)
                                 {
